@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Text;
+using Core.Cts;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace Core.UI.Layout
+{
+	public class cMenuManager
+	{
+		private Page _container = null;
+
+		public cMenuManager(Page pContainer)
+		{
+			_container = pContainer;
+		}
+
+		// Build the submenu content for specific App
+		public LiteralControl BuildMenu()
+		{
+			LiteralControl menuLiteral = new LiteralControl();
+			StringBuilder loginUser = new StringBuilder();
+
+			if (_container != null)
+			{
+				loginUser.Append("<ul id=\"menuone\" class=\"appMenu\">");
+
+				/*
+				 * Add the first Main menu File item
+				 */
+				loginUser.Append("<li class=\"appMenuMain\">File");
+				loginUser.Append("<ul><li>New window</li><li>Save...</li>");
+				loginUser.Append("<li></li>");
+				loginUser.Append("<li>Exit</li></ul></li>");
+				loginUser.Append("<li class=\"appMenuMain\">Edit");
+				loginUser.Append("<ul><li>Undo</li>");
+				loginUser.Append("<li>Delete</li></ul></li>");
+				loginUser.Append("</ul>");
+			}
+			menuLiteral.Text = loginUser.ToString();
+			return menuLiteral;
+		}
+
+		// Register Menu
+		public void RegisterMenu()
+		{
+			ScriptManager.RegisterClientScriptBlock(_container, _container.GetType(), "drawAppMenu", String.Format("drawAppMenu('{0}');", new Core.System.cPathManager(_container).getCurrentThemeResourcesPath( Core.Cts.cAppCts.ResourcesType.IMAGES, Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE)), true);
+		}
+	}
+}
