@@ -2,7 +2,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections;
-using Core.System;
+using Zallania.WebOS.Core.System;
+using Zallania.WebOS.UI.Window;
 
 namespace Core
 {
@@ -56,7 +57,7 @@ namespace Core
 
                     Image imgItem = new Image();
                     cPathManager pm = new cPathManager(_page);
-                    imgItem.ImageUrl = pm.getAppResourcesPath(winAppInstance.WindowID, Core.Cts.cAppCts.ResourcesType.SMALL_ICONS, Core.Cts.cAppCts.PathType.RELATIVE);
+                    imgItem.ImageUrl = pm.getAppResourcesPath(winAppInstance.WindowID, Zallania.WebOS.Core.Cts.cAppCts.ResourcesType.SMALL_ICONS, Zallania.WebOS.Core.Cts.cAppCts.PathType.RELATIVE);
                     imgItem.CssClass = "TaskbarListItemLinkImage";
                     imgItem.Attributes.Add("onmouseover", @"this.parentNode.lastChild.className='TaskbarListItemLinkOverSpan';");
                     imgItem.Attributes.Add("onmouseout", @"this.parentNode.lastChild.className='TaskbarListItemLinkSpan';");

@@ -86,7 +86,7 @@ namespace Zallania.WebOS.UI.Desktop
                             {
                                 cStartMenuItem objStartMenuItem = new cStartMenuItem();
 
-                                objStartMenuItem.Icon = new cPathManager().getAppResourcesPath(strItemAppName, cAppCts.ResourcesType.Icons, cAppCts.PathType.virtualPath);
+                                objStartMenuItem.Icon = new cPathManager().getAppResourcesPath(strItemAppName, cAppCts.ResourcesType.MEDIUM_ICONS, cAppCts.PathType.RELATIVE);
                                 objStartMenuItem.Label = strItemLabel;
                                 objStartMenuItem.App = strItemAppName;
 

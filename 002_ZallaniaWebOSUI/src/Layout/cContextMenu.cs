@@ -32,7 +32,7 @@ namespace Zallania.WebOS.UI.Layout
             ctxMenu.CssClass = "contextMenu";
             ctxMenu.Attributes.Add("style", "display:none");
 
-            string picturesPath = myPathManager.getCurrentThemeResourcesPath(Zallania.WebOS.Core.Cts.cAppCts.ResourcesType.Theme, Zallania.WebOS.Core.Cts.cAppCts.PathType.URL);
+            string picturesPath = myPathManager.getCurrentThemeResourcesPath(Zallania.WebOS.Core.Cts.cAppCts.ResourcesType.IMAGES, Zallania.WebOS.Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE);
             if (!string.IsNullOrEmpty(picturesPath))
             {
                 StringBuilder sbCtxMenu = new StringBuilder();

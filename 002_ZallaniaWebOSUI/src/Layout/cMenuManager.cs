@@ -49,7 +49,7 @@ namespace Zallania.WebOS.UI.Layout
                 cMenuItem menuItem2 = new cMenuItem("?");
                 _rootMenuItemList.Add(menuItem2);
 
-                String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMG, cAppCts.PathType.CLIENT);
+                String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE_CLIENTSIDE);
                 menuItem2.AddSubMenuItem(new cMenuItem("A propos de...", String.Format("{0}info.png", strCurrentThemeRessourcesPath)));
 
                 if (_rootMenuItemList.Count > 0)
@@ -105,7 +105,7 @@ namespace Zallania.WebOS.UI.Layout
                 {
                     if (!String.IsNullOrEmpty(_strRelatedAppID))
                     {
-                        String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.JS, cAppCts.PathType.VIRTUAL);
+                        String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE_CLIENTSIDE);
                         String strCodeToExec = String.Format("drawAppMenu('{0}', '{1}', '{2}');", strCurrentThemeRessourcesPath, pBulletListMenu.ClientID, _strRelatedAppID);
                         ScriptManager.RegisterStartupScript(_container, _container.GetType(), "drawAppMenu", strCodeToExec, true);
                         return;

@@ -55,7 +55,7 @@ namespace Zallania.WebOS.UI.Layout
                     }
 
                     Image imgAppInstance = new Image();
-                    imgAppInstance.ImageUrl = new cPathManager().getAppResourcesPath(myOpenedWindow.WindowID, cAppCts.ResourcesType.PICTURE, cAppCts.PathType.URL);
+                    imgAppInstance.ImageUrl = new cPathManager().getAppResourcesPath(myOpenedWindow.WindowID, cAppCts.ResourcesType.SMALL_ICONS, cAppCts.PathType.RELATIVE);
                     imgAppInstance.CssClass = "TaskbarListItemLinkImage";
                     imgAppInstance.Attributes.Add("onmouseover", "this.parentNode.lastChild.className='TaskbarListItemLinkOverSpan';");
                     imgAppInstance.Attributes.Add("onmouseout", "this.parentNode.lastChild.className='TaskbarListItemLinkSpan';");

@@ -53,7 +53,7 @@ namespace Zallania.WebOS.UI.Themes
             {
                 cPathManager pManager = new cPathManager();
 
-                string strThemesPath = pManager.GetThemePath(cAppCts.PathType.physicalPath);
+                string strThemesPath = pManager.GetThemePath(cAppCts.PathType.ABSOLUTE);
 
 
                 if (!String.IsNullOrEmpty(strThemesPath))
@@ -99,7 +99,7 @@ namespace Zallania.WebOS.UI.Themes
             xDocInfos.XmlResolver = null;
             cPathManager pManager = new cPathManager();
 
-            string strAboutXmlFilePath = String.Format("{0}\\{1}\\about.xml", pManager.GetThemePath(cAppCts.PathType.physicalPath), pStrThemeName);
+            string strAboutXmlFilePath = String.Format("{0}\\{1}\\about.xml", pManager.GetThemePath(cAppCts.PathType.ABSOLUTE), pStrThemeName);
 
 
             if (File.Exists(strAboutXmlFilePath))

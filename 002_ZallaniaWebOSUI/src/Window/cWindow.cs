@@ -16,12 +16,10 @@ using System.Collections.Generic;
 using Zallania.WebOS.UI.Layout;
 using Zallania.WebOS.Core.Apps;
 using System.IO;
-using Zallania.WebOS.Core.Common;
 using System.Web.UI.Design;
 
 using System.Reflection.Emit;
 using System.Web.Compilation;
-using Zallania.WebOS.Core.Security;
 
 #endregion
 

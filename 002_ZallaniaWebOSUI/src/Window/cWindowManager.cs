@@ -227,7 +227,7 @@ namespace Zallania.WebOS.UI.Window
                             String strPositionLefter = "0";
                             String strWidth = "640";
                             String strHeight = "480";
-                            cWindowProfil.WindowStatus enumPermStatus = cWindowProfil.WindowStatus.Normal;
+                            cWindowProfil.WindowStatus enumPermStatus = cWindowProfil.WindowStatus.NORMAL;
 
                             if (windowInfos != null && windowInfos.Length > 0)
                             {
@@ -264,7 +264,7 @@ namespace Zallania.WebOS.UI.Window
                                     String strPermStatus = windowInfos[6].ToString();
                                     if (!String.IsNullOrEmpty(strPermStatus) && strPermStatus.Equals("1"))
                                     {
-                                        enumPermStatus = cWindowProfil.WindowStatus.Maximized;
+                                        enumPermStatus = cWindowProfil.WindowStatus.MAXIMIZED;
                                     }
                                 }
                                 if (!String.IsNullOrEmpty(strWindowID))

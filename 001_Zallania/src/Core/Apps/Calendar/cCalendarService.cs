@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Xml;
-using Core.System;
+using Zallania.WebOS.Core.Apps.Calendar;
 using Core.Cts;
 
 namespace Core.Apps.Calendar

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using Core.Cts;
+using Zallania.WebOS.Core.Cts;
 
 namespace Core.UI.Layout
 {
@@ -28,7 +28,7 @@ namespace Core.UI.Layout
 			pnlContextMenu.CssClass = "contextMenu";
 			pnlContextMenu.Attributes.Add("style", "display:none");
 
-			String strImgRelativePath = new Core.System.cPathManager(_container).getCurrentThemeResourcesPath(Core.Cts.cAppCts.ResourcesType.IMAGES, Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE);
+			String strImgRelativePath = new Zallania.WebOS.Core.System.cPathManager(_container).getCurrentThemeResourcesPath(Zallania.WebOS.Core.Cts.cAppCts.ResourcesType.IMAGES, Zallania.WebOS.Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE);
 			if (!String.IsNullOrEmpty(strImgRelativePath))
 			{
 				StringBuilder sbMenu = new StringBuilder();

@@ -4,7 +4,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Text;
-using Core.Cts;
+using Zallania.WebOS.Core.Cts;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls.WebParts;
 
@@ -48,7 +48,7 @@ namespace Core.UI.Layout
 		// Register Menu
 		public void RegisterMenu()
 		{
-			ScriptManager.RegisterClientScriptBlock(_container, _container.GetType(), "drawAppMenu", String.Format("drawAppMenu('{0}');", new Core.System.cPathManager(_container).getCurrentThemeResourcesPath( Core.Cts.cAppCts.ResourcesType.IMAGES, Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE)), true);
+			ScriptManager.RegisterClientScriptBlock(_container, _container.GetType(), "drawAppMenu", String.Format("drawAppMenu('{0}');", new Zallania.WebOS.Core.System.cPathManager(_container).getCurrentThemeResourcesPath( Zallania.WebOS.Core.Cts.cAppCts.ResourcesType.IMAGES, Zallania.WebOS.Core.Cts.cAppCts.PathType.RELATIVE_CLIENTSIDE)), true);
 		}
 	}
 }

@@ -4,9 +4,8 @@ using System.Web;
 using System.IO;
 using System.Xml;
 using System.Web.UI.WebControls;
-using Core.Utility;
-using Core.System;
-using Core.Cts;
+using Zallania.WebOS.Core.System;
+using Zallania.WebOS.Core.Cts;
 using System.Web.UI;
 
 namespace Core.UI.Themes

@@ -4,10 +4,11 @@ using System.Xml;
 using System.Collections;
 using Zallania.WebOS.UI.Desktop;
 using Zallania.WebOS.Core.System;
-using Zallania.WebOS.Core.Cts.cAppCts;
+using static Zallania.WebOS.Core.Cts.cAppCts;
 using Zallania.WebOS.Core.Session;
 using Zallania.WebOS.Core.User;
 using Zallania.WebOS.Core.Localisation;
+using Zallania.WebOS.Core.Utils;
 
 namespace Zallania.WebOS.Core.Apps
 {
@@ -251,7 +252,7 @@ namespace Zallania.WebOS.Core.Apps
         {
             XmlDocument lXmlUserAppsFilter = new XmlDocument();
 
-            cUserManager lUsrMgr = new cUserManager();
+            User.cUserManager lUsrMgr = new User.cUserManager();
             String lStrCurrentUserSettingsDirPath = lUsrMgr.GetCurrentUserSettingsDirectory(PathType.ABSOLUTE);
 
             String lStrUserAppsFilterPath = Path.Combine(lStrCurrentUserSettingsDirPath, UserSettingsFiles.USER_INSTALLED_APPS_FILTER);

@@ -1,9 +1,9 @@
 namespace Zallania.WebOS.Core.Profil
 {
-    using System;
-    using System.Web;
-    using System.Configuration;
-    using System.Collections.Specialized;
+    using global::System;
+    using global::System.Web;
+    using global::System.Configuration;
+    using global::System.Collections.Specialized;
 
     /// <summary>
     /// Store profil.

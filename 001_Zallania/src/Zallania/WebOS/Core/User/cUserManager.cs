@@ -11,7 +11,6 @@ using Zallania.WebOS.Core.Utils;
 using Zallania.WebOS.Core.Localisation;
 using Zallania.WebOS.Core.Session;
 
-using Zallania.WebOS.Core.Logger;
 using System.Web.Security;
 
 namespace Zallania.WebOS.Core.User

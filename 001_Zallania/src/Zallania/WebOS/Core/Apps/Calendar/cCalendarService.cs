@@ -1,9 +1,9 @@
 namespace Zallania.WebOS.Core.Apps.Calendar
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Web;
-    using System.Xml;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Web;
+    using global::System.Xml;
 
     using Zallania.WebOS.Core.Cts;
 

@@ -1,6 +1,6 @@
 namespace Zallania.WebOS.Core.Apps.EmailClient
 {
-    using System;
+    using global::System;
 
     /// <summary>
     /// Email item.

@@ -1,9 +1,9 @@
 namespace Zallania.WebOS.Core.Apps.EmailClient
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Xml;
+    using global::System;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
+    using global::System.Xml;
     
     /// <summary>
     /// Get emails from POP3 server.

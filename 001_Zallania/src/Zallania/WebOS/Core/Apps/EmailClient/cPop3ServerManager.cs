@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 
 using Zallania.WebOS.Core.Cts;
-using Zallania.WebOS.Core.Logger;
 using Zallania.WebOS.Core.System;
 using Zallania.WebOS.Core.Utils;
 

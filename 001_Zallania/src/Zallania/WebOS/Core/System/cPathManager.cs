@@ -1,11 +1,10 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using Core.Utility;
-using Core.Cts;
+using Zallania.WebOS.Core.Cts;
 using System.IO;
 
-namespace Core.System
+namespace Zallania.WebOS.Core.System
 {
     public class cPathManager
     {
@@ -14,6 +13,10 @@ namespace Core.System
         public cPathManager(Page pContainer)
         {
             _container = pContainer;
+        }
+
+        public cPathManager() : this(HttpContext.Current.Handler as Page)
+        {
         }
 
         /// <summary>

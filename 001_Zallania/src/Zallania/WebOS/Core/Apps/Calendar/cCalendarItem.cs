@@ -1,6 +1,6 @@
 using System;
 
-namespace Core.Apps.Calendar
+namespace Zallania.WebOS.Core.Apps.Calendar
 {
     public class cCalendarItem
     {

@@ -1,4 +1,4 @@
-namespace Core.Apps
+namespace Zallania.WebOS.Core.Apps
 {
     public class cApp
     {
