@@ -49,7 +49,7 @@ namespace Zallania.WebOS.UI.Layout
                 cMenuItem menuItem2 = new cMenuItem("?");
                 _rootMenuItemList.Add(menuItem2);
 
-                String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE_CLIENTSIDE);
+                String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE);
                 menuItem2.AddSubMenuItem(new cMenuItem("A propos de...", String.Format("{0}info.png", strCurrentThemeRessourcesPath)));
 
                 if (_rootMenuItemList.Count > 0)

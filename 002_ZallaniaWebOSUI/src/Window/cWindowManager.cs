@@ -407,6 +407,8 @@ namespace Zallania.WebOS.UI.Window
                         if (ph != null)
                         {
                             cWindow newWindowInstance = (cWindow)ph;
+                            newWindowInstance.Container = _container;
+                            newWindowInstance.WindowID = de.Key.ToString();
                             newWindowInstance.WindowParameters = ((cWindow)de.Value).WindowParameters;
 
                             ContentPlaceHolder1.Controls.Add(newWindowInstance);
@@ -461,6 +463,8 @@ namespace Zallania.WebOS.UI.Window
                         {
                             cDialog newDialogInstance = ph as cDialog;
                             newDialogInstance.DialogRelatedAppID = relatedAppID;
+                            newDialogInstance.Container = _container;
+                            newDialogInstance.DialogID = formatedDialogId;
 
                             ContentPlaceHolder1.Controls.Add(newDialogInstance);
                         }

@@ -40,7 +40,7 @@ namespace Zallania.WebOS.Core.Apps
                     foreach (String lStrAppFolder in lLstAppFolders)
                     {
 
-                        int lIntfolderLastAntislash = lStrAppFolder.LastIndexOf("\\");
+                        int lIntfolderLastAntislash = lStrAppFolder.LastIndexOfAny(new char[] { '\\', '/' });
                         String lStrAppID = lStrAppFolder.Substring(lIntfolderLastAntislash + 1);
 
                         if (!String.IsNullOrEmpty(lStrAppID))

@@ -40,7 +40,7 @@ namespace Zallania.WebOS.Core.Cts
 			public static readonly String DIRECTORY_INC_ICONS_FILETYPE_16x16 = "inc/Images/Icons/filetype/16x16";
 			public static readonly String DIRECTORY_INC_ICONS_FILETYPE_32x32 = "inc/Images/Icons/filetype/32x32";
 			
-			public static readonly String DIRECTORY_INC_ICONS = "inc/Icons";
+			public static readonly String DIRECTORY_INC_ICONS = "inc/icons";
 			public static readonly String DIRECTORY_INC_SCRIPTS = "inc/Scripts";
 			public static readonly String DIRECTORY_INC_STYLES = "inc/Styles";
 		}
@@ -49,8 +49,8 @@ namespace Zallania.WebOS.Core.Cts
 		{
 			public AppResourcesDirectory () { }
 			
-			public static readonly String IMAGES = "Images";
-			public static readonly String ICONS = "Icons";
+			public static readonly String IMAGES = "images";
+			public static readonly String ICONS = "icons";
 			public static readonly String SOUNDS = "Sounds";
 			public static readonly String SMALL_ICONS = "16x16";
 			public static readonly String MEDIUM_ICONS = "32x32";

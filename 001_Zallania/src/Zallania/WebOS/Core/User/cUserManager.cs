@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Collections;
 using System.Configuration;
@@ -241,7 +242,7 @@ namespace Zallania.WebOS.Core.User
             int intNewUserID = -1;
             //Array list that will contain the user's name list from directory names (Enumeration extraction).
             ArrayList lstUserDirectoriesAsString = new ArrayList();
-            String[] arrUserDirectoriesAsEnum = Directory.GetDirectories(GetGlobalUserDataDirectory(cAppCts.PathType.ABSOLUTE));
+            String[] arrUserDirectoriesAsEnum = Directory.GetDirectories(GetGlobalUserDataDirectory(cAppCts.PathType.ABSOLUTE)).Select(d => d.Replace('/', '\\')).OrderBy(d => d).ToArray();
             //Checks if the array contains data.
             if (arrUserDirectoriesAsEnum != null && arrUserDirectoriesAsEnum.Length > 0)
             {
