@@ -25,6 +25,14 @@
         WindowToolbar.AddCalendar();
         WindowToolbar.AddSearch(cToolbarManager.TOOLBAT_SEARCH_PICTURE.SYSTEM_SEARCH);
         WindowToolbar.imgSearchButton.Click += Search_Click;
+        // Opened as RegisterWindow[AppCalendar(from,to)]: shows that range
+        if (WindowParameters != null && WindowParameters.Count == 2 && MyAppGetFromViewState("Range") == null)
+        {
+            MyAppStoreInViewState("Range", true);
+            DateFrom.Text = WindowParameters[0];
+            DateTo.Text = WindowParameters[1];
+            Show_Click(null, EventArgs.Empty);
+        }
     }
 
     private void ShowDays(int pIntDays)
