@@ -38,6 +38,8 @@ namespace Zallania.WebOS.Tests
             _site = Process.Start(start);
             for (int i = 0; i < 600 && !File.Exists(Path.Combine(SiteFolder, "Web.config")); i++) Thread.Sleep(100);
 
+            File.Copy(Path.Combine(Root, "tests/Probe.aspx"), Path.Combine(SiteFolder, "Probe.aspx"));
+
             // The test servers: the local dovecot with its password, and the same with a wrong one.
             File.WriteAllText(Path.Combine(SiteFolder, "Apps/AppEmailClient/inc/xml/PopServers.xml"),
                 "<Pop3Servers>" + PopServer("Local", "webos") + PopServer("Wrong", "nope") + "</Pop3Servers>");

@@ -43,7 +43,7 @@ public class cFileSystem
 
 		if (!String.IsNullOrEmpty(pStrPath))
 		{
-			if (pStrPath.EndsWith("\\"))
+			if (pStrPath.EndsWith("\\") || pStrPath.EndsWith("/"))
 				pStrPath = pStrPath.Substring(0, pStrPath.Length - 1);
 
 			//First, add a parent folder link
@@ -156,7 +156,7 @@ public class cFileSystem
 							break;
 					}
 					//get the icon file type
-					drFile["Icon"] = this.GetIcon(folderIconPath, strExt);
+					drFile["Icon"] = this.GetIcon(folderIconPath, strExt.ToLower());
 					// Thumbnail for image file
 					if (pGridViewType.Equals( GRIDVIEW_TYPE.DISPLAY_THUMBNAILS) && lstKnownImageTypes.Contains(strExt.ToLower()))
 					{
@@ -348,7 +348,7 @@ public class cFileSystem
 		if (usrMgr == null)
 			return null;
 
-		String strSiteRootPath = pContainer.Server.MapPath("~");
+		String strSiteRootPath = pContainer.Server.MapPath("~").TrimEnd('/', '\\');
 		String strCurrentUserThumbsDirectory = usrMgr.GetCurrentUserThumbsDirectory();
 		String strCurrentUserFilesDirectory = usrMgr.GetCurrentUserFilesDirectory();
 		String strCurrentUserFilesRelativeAbsPath = pContainer.Server.MapPath(strCurrentUserFilesDirectory);

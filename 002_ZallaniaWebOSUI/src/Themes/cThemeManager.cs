@@ -66,7 +66,7 @@ namespace Zallania.WebOS.UI.Themes
                         {
                             foreach (string currDirectory in arrSubdirectories)
                             {
-                                int i = currDirectory.LastIndexOf("\\");
+                                int i = currDirectory.LastIndexOfAny(new char[] { '\\', '/' });
                                 string strFolderName = currDirectory.Substring(i + 1);
                                 if (!String.IsNullOrEmpty(strFolderName))
                                 {

@@ -36,7 +36,7 @@ namespace Core.UI.Themes
                     {
                         foreach (string strFullDirectory in strThemesSubDirectory)
                         {
-                            int intLastFolderSep = strFullDirectory.LastIndexOf(@"\");
+                            int intLastFolderSep = strFullDirectory.LastIndexOfAny(new char[] { '\\', '/' });
                             string strThemeName = strFullDirectory.Substring(intLastFolderSep + 1);
 
                             if (!string.IsNullOrEmpty(strThemeName))

@@ -93,9 +93,9 @@ namespace Zallania.WebOS.Core
             string strUniqueID = null;
             if ((_profilePropertyValues != null) && (_profilePropertyValues.Count > 0))
             {
-                if (_profilePropertyValues["UserUniqueId"] != null)
+                if (_profilePropertyValues["UserUniqueID"] != null)
                 {
-                    strUniqueID = _profilePropertyValues["UserUniqueId"].PropertyValue.ToString();
+                    strUniqueID = _profilePropertyValues["UserUniqueID"].PropertyValue.ToString();
                 }
             }
             return strUniqueID;

@@ -197,7 +197,7 @@ namespace Zallania.WebOS.Core.User
             int intUserUniqueId = CalculateUserUniqueId();
             if (intUserUniqueId > -1)
             {
-                string strUserDataFolder = Path.Combine(GetCurrentUserDataDirectory(cAppCts.PathType.ABSOLUTE), intUserUniqueId.ToString());
+                string strUserDataFolder = Path.Combine(GetGlobalUserDataDirectory(cAppCts.PathType.ABSOLUTE), intUserUniqueId.ToString());
                 //Checks if the new user's data folder already exists. 
                 if (!Directory.Exists(strUserDataFolder))
                 {
