@@ -158,9 +158,9 @@ namespace Zallania.WebOS.Tests
         {
             string files = Path.Combine(UserFolder(), "Files");
             Directory.CreateDirectory(Path.Combine(files, "Empty"));
-            List<string> lines = Call("files", "&arg=Empty&view=DISPLAY_DETAIL&sort=Name");
-            Assert.Equal("count=-1", lines[0]);
-            Assert.Equal("~/inc/images/icons/filetype/16x16/folder.png|..|", lines.Skip(1).Single().Substring(0, lines[1].LastIndexOf('|')));
+            Assert.Equal("-1", Call("files", "&arg=Empty&view=DISPLAY_DETAIL&sort=Name", "count").Single());
+            string parent = Call("files", "&arg=Empty&view=DISPLAY_DETAIL&sort=Name", "row").Single();
+            Assert.Equal("~/inc/images/icons/filetype/16x16/folder.png|..|", parent.Substring(0, parent.LastIndexOf('|')));
             // the parent link stays first: the table is not sorted
             File.WriteAllText(Path.Combine(files, "a.txt"), "a");
             Assert.Equal("..", Call("files", "&view=DISPLAY_DETAIL&sort=Nope", "row")[0].Split('|')[1]);
