@@ -94,6 +94,8 @@ namespace Zallania.WebOS.Tests
             Assert.Contains("style=\"top:40px;left:210px", browser.Html);
             string profile = Directory.GetFiles(Path.Combine(_site.SiteFolder, "App_Data/Profiles")).Select(File.ReadAllText).Single(p => p.Contains("AppCalendar|300|400"));
             Assert.Single(Regex.Matches(WebUtility.HtmlDecode(profile), "<string>AppCalendar\\|1\\|"));
+            // a window kept maximized opens maximized
+            Assert.Contains("class=\"window maximized\" id=\"window_AppCalendar\"", browser.Desktop("WriteWindowProfile[AppCalendar,1,40,210,510,310,1]").Html);
         }
 
         [Fact]

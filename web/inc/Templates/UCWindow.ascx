@@ -3,7 +3,7 @@
 <%@ Reference Page="~/Default.aspx" %>
 <script runat="server">
     // The window's place: from the user's window profile when one is kept, else from the window's size.
-    protected string WindowStyle;
+    protected string WindowStyle, WindowClass;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -11,6 +11,7 @@
         if (profile != null && profile.WindowWidth > 0)
         {
             WindowStyle = String.Format("top:{0}px;left:{1}px;width:{2}px;height:{3}px", profile.WindowPosX, profile.WindowPosY, profile.WindowWidth, profile.WindowHeight);
+            WindowClass = profile.WindowDisplayStatus == cWindowProfil.WindowStatus.MAXIMIZED ? " maximized" : "";
         }
         else
         {
@@ -29,13 +30,13 @@
         StatusBarLabel.Text = StatusBarText;
     }
 </script>
-<div class="window" id="window_<%= WindowID %>" style="<%= WindowStyle %>">
+<div class="window<%= WindowClass %>" id="window_<%= WindowID %>" style="<%= WindowStyle %>">
     <div class="windowTitleBar">
         <% if (!String.IsNullOrEmpty(WindowIconFilename)) { %><img src="<%= ResolveUrl(WindowIconFilename) %>" alt="" /><% } %>
         <span class="windowTitle"><%= Server.HtmlEncode(WindowTitle) %></span>
         <span class="windowButtons">
             <% if (WindowDisplayMinimizeButton) { %><a href="#" title="Minimize" onclick="toggleElement('window_<%= WindowID %>'); return false;">_</a><% } %>
-            <% if (WindowDisplayMaximizeButton) { %><a href="#" title="Maximize" onclick="this.parentNode.parentNode.parentNode.classList.toggle('maximized'); return false;">&#9633;</a><% } %>
+            <% if (WindowDisplayMaximizeButton) { %><a href="#" title="Maximize" onclick="toggleMaximized(this.parentNode.parentNode.parentNode); return false;">&#9633;</a><% } %>
             <% if (WindowDisplayCloseButton) { %><a href="#" title="Close" onclick="postDesktop('UnregisterWindow[<%= WindowID %>]'); return false;">x</a><% } %>
         </span>
     </div>

@@ -84,6 +84,55 @@ function showMinimizedApp(appId, minimize) {
     win.style.zIndex = (showMinimizedApp.top = (showMinimizedApp.top || 10) + 1);
 }
 
+// The window's kept place and size (its style, which the maximized class overrides) and status, posted to the profile.
+function postWindowProfile(win) {
+    postDesktop('WriteWindowProfile[' + win.id.substring(7) + ',1,' + parseInt(win.style.top) + ',' + parseInt(win.style.left) + ','
+        + parseInt(win.style.width) + ',' + parseInt(win.style.height) + ',' + (win.classList.contains('maximized') ? 1 : 0) + ']');
+}
+
+function toggleMaximized(win) {
+    win.classList.toggle('maximized');
+    postWindowProfile(win);
+}
+
+// Dragging a window by its title bar or a desktop shortcut moves it, and resizing a window (css resize) sizes it;
+// on release the new place is kept in the profile. A shortcut that was moved does not open its app.
+// (On the document, so that the elements an update-panel postback replaces need no handlers of their own.)
+document.addEventListener('mousedown', function (e) {
+    var win = e.target.closest ? e.target.closest('.window') : null;
+    var target = e.target.closest ? e.target.closest('.desktopIcon') : null;
+    if (!target && win && !win.classList.contains('maximized') && !e.target.closest('.windowButtons')) target = win;
+    if (!target || e.button !== 0) return;
+    var drag = !e.target.closest('.window') || e.target.closest('.windowTitleBar');
+    var start = { x: e.pageX, y: e.pageY, top: target.offsetTop, left: target.offsetLeft, width: target.style.width, height: target.style.height };
+    var moved = false;
+    function move(m) {
+        if (!moved && Math.abs(m.pageX - start.x) + Math.abs(m.pageY - start.y) < 4) return;
+        moved = true;
+        target.style.top = Math.max(0, start.top + m.pageY - start.y) + 'px';
+        target.style.left = Math.max(0, start.left + m.pageX - start.x) + 'px';
+    }
+    function release() {
+        document.removeEventListener('mousemove', move);
+        document.removeEventListener('mouseup', release);
+        if (target.classList.contains('desktopIcon')) {
+            if (moved) {
+                postDesktop('WriteIconProfile[' + target.id.substring(5) + ',' + parseInt(target.style.top) + ',' + parseInt(target.style.left) + ']');
+                var swallow = function (c) { c.stopPropagation(); };
+                document.addEventListener('click', swallow, true);
+                setTimeout(function () { document.removeEventListener('click', swallow, true); }, 0);
+            }
+        } else if (moved || target.style.width !== start.width || target.style.height !== start.height) {
+            postWindowProfile(target);
+        }
+    }
+    if (drag) {
+        document.addEventListener('mousemove', move);
+        e.preventDefault();
+    }
+    document.addEventListener('mouseup', release);
+});
+
 // Programs sub menu of the start menu: an item opens its app (the item's image carries the app id).
 document.addEventListener('click', function (e) {
     var item = e.target.closest ? e.target.closest('#menuProgramsList li') : null;
