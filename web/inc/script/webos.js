@@ -103,7 +103,7 @@ document.addEventListener('mousedown', function (e) {
     var target = e.target.closest ? e.target.closest('.desktopIcon') : null;
     if (!target && win && !win.classList.contains('maximized') && !e.target.closest('.windowButtons')) target = win;
     if (!target || e.button !== 0) return;
-    var drag = !e.target.closest('.window') || e.target.closest('.windowTitleBar');
+    var drag = !win || e.target.closest('.windowTitleBar');
     var start = { x: e.pageX, y: e.pageY, top: target.offsetTop, left: target.offsetLeft, width: target.style.width, height: target.style.height };
     var moved = false;
     function move(m) {
