@@ -25,7 +25,8 @@ namespace Zallania.WebOS.Tests
         {
             var browser = new Browser(_site).Get().Desktop("RegisterWindow[AppCalendar]");
             browser.PostBack("", "", "DateFrom", "2026-12-01", "DateTo", "2026-12-20", "Show", "Show");
-            Assert.Equal(new[] { "1", "Team meeting", "2026-12-15 09:00", "2026-12-15 10:00" }, Cells(browser));
+            // kept as 09:00 GMT, shown in the server's time
+            Assert.Equal(new[] { "1", "Team meeting", "2026-12-15 10:00", "2026-12-15 11:00" }, Cells(browser));
 
             browser.PostBack("", "", "Description", "Dinner", "EventStart", "2026-12-24 19:00", "EventEnd", "2026-12-24 23:00", "Add", "Add");
             Assert.Contains("setWindowStatusBarText('Event added: Dinner'", browser.Html);

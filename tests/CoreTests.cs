@@ -45,6 +45,10 @@ namespace Zallania.WebOS.Tests
             Assert.Equal("8", xml.SelectSingleNode("root/item/id").InnerText);
             Assert.Equal("Dinner", xml.SelectSingleNode("root/item/description").InnerText);
             Assert.Empty(service.toXmlDocument(null).ChildNodes.Cast<object>());
+
+            // saving with an existing id edits that item
+            Assert.True(service.SaveCalendarItem(3, new DateTime(2026, 12, 2, 9, 0, 0), new DateTime(2026, 12, 2, 11, 0, 0), "Meeting moved"));
+            Assert.Equal(new[] { "3|Meeting moved", "7|Holiday", "8|Dinner" }, service.GetCalendarDatas().Select(i => i.ID + "|" + i.Description));
         }
     }
 
@@ -74,6 +78,9 @@ namespace Zallania.WebOS.Tests
             cProfilManager.StoreWindowProfil(new cWindowProfil("AppCalendar", true, 5, 6, 640, 480, cWindowProfil.WindowStatus.NORMAL), profile);
             var stored = (StringCollection)profile["AppWindowProfile"].PropertyValue;
             Assert.Equal(new[] { "AppOther|1|1|2|3|4|0", "AppCalendar|1|5|6|640|480|0" }, stored.Cast<string>().ToArray());
+
+            cProfilManager.StoreWindowProfil(new cWindowProfil("AppCalendar", true, 5, 6, 640, 480, cWindowProfil.WindowStatus.MINIMIZED), profile);
+            Assert.Equal(cWindowProfil.WindowStatus.MINIMIZED, cProfilManager.GetWindowProfile("AppCalendar", profile).WindowDisplayStatus);
         }
 
         [Fact]
@@ -83,6 +90,16 @@ namespace Zallania.WebOS.Tests
             Assert.Equal(new object[] { "AppCalendar", true, 0, 0, 0, 0 },
                 new object[] { read.WindowAppName, read.IsWindowOpened, read.WindowPosX, read.WindowPosY, read.WindowWidth, read.WindowHeight });
             Assert.Null(cProfilManager.GetWindowProfile("AppCalendar", new SettingsPropertyValueCollection()));
+        }
+    }
+
+    public class ResourceManagerTests
+    {
+        [Fact]
+        public void StringsWithoutTheirResourceFolderAreTheirKeys()
+        {
+            Localisation.EasyResourceManager.strResFilePath = null;
+            Assert.Equal("_AppCalendar", Localisation.EasyResourceManager.getString("_AppCalendar"));
         }
     }
 }

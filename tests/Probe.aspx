@@ -34,6 +34,7 @@
                 W("shortcuts", Keys(apps.GetCurrentUserDesktopShortcuts()));
                 break;
             case "install": W("result", apps.AddUserApp(arg)); break;
+            case "appspath": W("http", new Zallania.WebOS.Core.System.cPathManager(this).getAppsPath(cAppCts.PathType.HTTP)); break;
             case "uninstall": W("result", apps.RemoveUserApp(arg)); break;
             case "addshortcut": W("result", apps.AddUserAppShortcut(arg)); break;
             case "removeshortcut": W("result", apps.RemoveUserAppShortcut(arg)); break;

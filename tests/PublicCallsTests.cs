@@ -56,6 +56,7 @@ namespace Zallania.WebOS.Tests
             Assert.Equal("True", Call("addshortcut", "&arg=AppCalendar", "result").Single());
             Assert.Equal("True", Call("removeshortcut", "&arg=AppEmailClient", "result").Single());
             Assert.Equal("AppCalendar", Call("apps", "", "shortcuts").Single());
+            Assert.Equal(_site.BaseUrl + "Apps/", Call("appspath", "", "http").Single());
 
             Assert.Equal(new[] { "infos=1.0|Zallania|webos@zallania.example|http://zallania.example", "cached=AppCalendar" }, Call("infos", "&arg=AppCalendar"));
         }
@@ -80,9 +81,12 @@ namespace Zallania.WebOS.Tests
             Assert.StartsWith(string.Format("/UserData/{0}/|/UserData/{0}/Files/|", id), Call("users", "", "RELATIVE_CLIENTSIDE").Single());
             Assert.All(Call("users", "", "ABSOLUTE").Single().Split('|'), path => Assert.True(Directory.Exists(path), path));
 
+            // a folder that is no user's does not count
+            Directory.CreateDirectory(Path.Combine(_site.SiteFolder, "UserData", "Shared"));
             int first = int.Parse(Call("createuser", "", "created").Single());
             int second = int.Parse(Call("createuser", "", "created").Single());
             Assert.Equal(first + 1, second);
+            Assert.True(first > int.Parse(id));
             Assert.All(new[] { first, second }, user => Assert.Equal(5, Directory.GetDirectories(Path.Combine(_site.SiteFolder, "UserData", user.ToString())).Length));
         }
 
@@ -91,6 +95,7 @@ namespace Zallania.WebOS.Tests
         {
             Assert.Equal(new[] { "neutral=Calendar|Calendar", "EN=Calendar|Calendar", "FR=Calendrier|Calendrier", "ES=Calendario|Calendario", "DE=Kalender|Kalender", "other=Calendar|Calendar" },
                 Call("strings", "&arg=_AppCalendar&culture=it-IT"));
+            Assert.Equal("Calendar|Calendar", Call("strings", "&arg=_AppCalendar&culture=ja", "other").Single());
             Assert.Equal("Mes documents|Mes documents", Call("strings", "&arg=_MyDocuments", "FR").Single());
         }
 
@@ -148,6 +153,9 @@ namespace Zallania.WebOS.Tests
             string thumbnail = Call("files", "&view=DISPLAY_THUMBNAILS&sort=Name", "row").Single(r => r.Contains("|photo.png|")).Split('|')[0];
             Assert.Equal("~/UserData/" + Path.GetFileName(UserFolder().TrimEnd('/')) + "/Thumbs/photo.jpg", thumbnail);
             Assert.True(File.Exists(Path.Combine(_site.SiteFolder, thumbnail.Substring(2))));
+            // an image outside the files folder keeps its type icon
+            using (var image = new Bitmap(200, 100)) image.Save(Path.Combine(UserFolder(), "outside.png"), System.Drawing.Imaging.ImageFormat.Png);
+            Assert.StartsWith("~/inc/images/icons/filetype/", Call("files", "&arg=../&view=DISPLAY_THUMBNAILS&sort=Name", "row").Single(r => r.Contains("|outside.png|")));
 
             Assert.Equal("True", Call("files", "&view=DISPLAY_ICONS&sort=Name&delete=notes.txt", "deleted").Single());
             Assert.False(File.Exists(Path.Combine(files, "notes.txt")));

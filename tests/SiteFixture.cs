@@ -35,6 +35,8 @@ namespace Zallania.WebOS.Tests
 
             var start = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh") + " " + port + " " + RunFolder) { UseShellExecute = false };
             start.EnvironmentVariables["ZALLANIA_NO_BUILD"] = "1";
+            // a server not in GMT (UTC+1 in winter)
+            start.EnvironmentVariables["TZ"] = "Europe/Paris";
             _site = Process.Start(start);
             for (int i = 0; i < 600 && !File.Exists(Path.Combine(SiteFolder, "Web.config")); i++) Thread.Sleep(100);
 

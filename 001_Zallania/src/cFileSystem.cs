@@ -48,7 +48,7 @@ public class cFileSystem
 
 			//First, add a parent folder link
 			DirectoryInfo diParent = System.IO.Directory.GetParent(pStrPath);
-			String strParentPath = diParent.FullName;
+			String strParentPath = (diParent != null) ? diParent.FullName : pStrPath;
 			DataRow drParent = dtFiles.NewRow();
 			// Specific icon for parent folder is hard fixed
 			drParent["Icon"] = "~/inc/images/icons/filetype/16x16/folder.png";
@@ -368,6 +368,9 @@ public class cFileSystem
 		{
 			strCurrentFileRelativePath = strCurrentFileRelativeAbsPath.Substring(strCurrentUserFilesRelativeAbsPath.Length);
 		}
+		//No thumbnail for an image outside the user's files directory
+		if (strCurrentFileRelativePath == null)
+			return null;
 
 		//Create the Directory if needed
 		if (!Path.GetFileName(strCurrentFileRelativeAbsPath).Equals(strCurrentFileRelativePath))

@@ -282,10 +282,10 @@ namespace Core
                         // Get Item
                         cToolbarItem item = (cToolbarItem)de.Value;
 
-                        intToggleGroup = item.ToggleGroup;
-
                         if ((item.ToggleGroup > 0) && (item.ToolbarItemLinkButton == (LinkButton)sender))
                         {                            
+                            intToggleGroup = item.ToggleGroup;
+
                             if (item.ToolbarItemLinkButton.Attributes["name"] == null)
                             {
                                 item.ToolbarItemLinkButton.Attributes.Add("name", item.ToolbarItemLinkButton + "_off");
@@ -321,7 +321,8 @@ namespace Core
             }
 
             // Refresh page
-            Control masterUpdatePanel = _container.Master.FindControl("UpdatePanel1");
+            Page pageContainer = _container ?? Page;
+            Control masterUpdatePanel = (pageContainer.Master != null) ? pageContainer.Master.FindControl("UpdatePanel1") : null;
             if ((masterUpdatePanel != null) && (masterUpdatePanel is UpdatePanel))
             {
                 ((UpdatePanel)masterUpdatePanel).Update();
@@ -376,7 +377,7 @@ namespace Core
             System.Web.UI.WebControls.Image imgSearch = new System.Web.UI.WebControls.Image();
             imgSearch.ID = string.Format("tbSearchImg_{0}", pStrPanelID);
             imgSearch.CssClass = "ToolbarSearchImage";
-            imgSearch.ImageUrl = string.Format("~/App_Themes/{0}/images/search.gif", _container.Theme);
+            imgSearch.ImageUrl = string.Format("~/App_Themes/{0}/images/search.gif", (_container ?? Page).Theme);
 
             pnlSearch.Controls.Add(txtSearch);
             pnlSearch.Controls.Add(imgSearch);           

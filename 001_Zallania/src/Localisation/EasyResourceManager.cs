@@ -44,7 +44,7 @@ namespace Localisation
             // Load resources if needed
             LoadResources();
             
-            string strResourceString = _RM.GetString ( pStrName ) ;
+            string strResourceString = ( _RM == null ) ? null : _RM.GetString ( pStrName ) ;
             bBoolError = string.IsNullOrEmpty(strResourceString);
             if(!bBoolError) return strResourceString ;
             
@@ -65,7 +65,7 @@ namespace Localisation
                 }
                 else
                 {
-                    pStrCultureCode = string.Format("{0}-{1}", pStrCultureCode.ToLower(), pStrCultureCode.ToUpper()); 
+                    pStrCultureCode = CultureInfo.CreateSpecificCulture(pStrCultureCode).Name; 
                 }
             } 
             
@@ -75,7 +75,7 @@ namespace Localisation
                 // Load resources if needed
                 LoadResources();
                                 
-                return _RM.GetString ( pStrName, CI ) ;
+                return ( _RM == null ) ? null : _RM.GetString ( pStrName, CI ) ;
             }
             
             return null ; 

@@ -104,7 +104,14 @@ namespace Zallania.WebOS.UI.Themes
 
             if (File.Exists(strAboutXmlFilePath))
             {
-                xDocInfos.Load(strAboutXmlFilePath);
+                try
+                {
+                    xDocInfos.Load(strAboutXmlFilePath);
+                }
+                catch (XmlException)
+                {
+                    return objTheme;
+                }
 
                 XmlNode xThemeTitle = xDocInfos.SelectSingleNode("theme/title");
                 XmlNode xThemeAuthor = xDocInfos.SelectSingleNode("theme/author");

@@ -126,11 +126,11 @@ namespace Core.Apps.Calendar
                     xItem.AppendChild(xDescription);
 
                     XmlNode xStartEventDate = xDocDatas.CreateElement("eventStartDate");
-                    xStartEventDate.InnerText = calItem.DateBegin.ToString("r");
+                    xStartEventDate.InnerText = calItem.DateBegin.ToUniversalTime().ToString("r");
                     xItem.AppendChild(xStartEventDate);
 
                     XmlNode xEndEventDate = xDocDatas.CreateElement("eventEndDate");
-                    xEndEventDate.InnerText = calItem.DateEnd.ToString("r");
+                    xEndEventDate.InnerText = calItem.DateEnd.ToUniversalTime().ToString("r");
                     xItem.AppendChild(xEndEventDate);
 
                     XmlNode xColor = xDocDatas.CreateElement("eventEndDate");
@@ -167,7 +167,15 @@ namespace Core.Apps.Calendar
             {
                 XmlNode xRoot = xDocDatas.SelectSingleNode("root");
                 XmlNode xItem = xDocDatas.CreateElement("item");
-                xRoot.AppendChild(xItem);
+                XmlNode xOldItem = xDocDatas.SelectSingleNode(string.Format("root/item[id='{0}']", item.ID));
+                if (xOldItem != null)
+                {
+                    xRoot.ReplaceChild(xItem, xOldItem);
+                }
+                else
+                {
+                    xRoot.AppendChild(xItem);
+                }
 
                 XmlNode xID = xDocDatas.CreateElement("id");
                 xID.InnerText = item.ID.ToString();
@@ -178,11 +186,11 @@ namespace Core.Apps.Calendar
                 xItem.AppendChild(xDescription);
 
                 XmlNode xStartEventDate = xDocDatas.CreateElement("eventStartDate");
-                xStartEventDate.InnerText = item.DateBegin.ToString("r");
+                xStartEventDate.InnerText = item.DateBegin.ToUniversalTime().ToString("r");
                 xItem.AppendChild(xStartEventDate);
 
                 XmlNode xEndEventDate = xDocDatas.CreateElement("eventEndDate");
-                xEndEventDate.InnerText = item.DateEnd.ToString("r");
+                xEndEventDate.InnerText = item.DateEnd.ToUniversalTime().ToString("r");
                 xItem.AppendChild(xEndEventDate);
 
                 XmlNode xColor = xDocDatas.CreateElement("eventEndDate");

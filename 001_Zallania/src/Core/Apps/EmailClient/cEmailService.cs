@@ -39,10 +39,10 @@ namespace Core.Apps.EmailClient
 
                 pop.Login();
                 int maxnr = pop.MaxMsgNr;
-                if (maxnr > 0)
+                for (int nr = maxnr; nr > 0; nr--)
                 {
                     qqMail.MailMessage msg = new qqMail.MailMessage();
-                    msg = pop.PraseMsg(maxnr);
+                    msg = pop.PraseMsg(nr);
                     if (msg != null)
                     {
                         string from = msg.From;

@@ -56,7 +56,7 @@ namespace Core.UI.Desktop
 								item.Label = strLabel;
 								item.App = strApp;
 
-								if (!lstMenuItems.Contains(item))
+								if (!lstMenuItems.Exists(i => i.Label == item.Label && i.App == item.App))
 									lstMenuItems.Add(item);
 							}
 						}
@@ -110,7 +110,7 @@ namespace Core.UI.Desktop
 								item.Picture = strImage;
 								item.HasSubMenu = booHasSubMenu;
 
-								if (!lstMenuItems.Contains(item))
+								if (!lstMenuItems.Exists(i => i.Label == item.Label && i.App == item.App))
 									lstMenuItems.Add(item);
 							}
 						}

@@ -71,7 +71,14 @@ namespace Core.UI.Themes
 
             if (File.Exists(strLocalXmlFile))
             {
-                xDoc.Load(strLocalXmlFile);
+                try
+                {
+                    xDoc.Load(strLocalXmlFile);
+                }
+                catch (XmlException)
+                {
+                    return thTheme;
+                }
                 XmlNode xThemeTitle = xDoc.SelectSingleNode("theme/title");
                 XmlNode xThemeAuthor = xDoc.SelectSingleNode("theme/author");
 

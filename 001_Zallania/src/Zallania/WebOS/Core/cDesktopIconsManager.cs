@@ -92,7 +92,7 @@ namespace Zallania.WebOS.Core
                     if (!string.IsNullOrEmpty(strIconPath))
                     {
                         cIcon anIcon = new cIcon(strIconPath, strIconTitle, strIconApplicationName, strIconToolTip);
-                        if (!aResult.Contains(anIcon)) aResult.Add(anIcon);
+                        if (!aResult.Exists(i => i.IconFilename == anIcon.IconFilename && i.IconAppName == anIcon.IconAppName)) aResult.Add(anIcon);
                     }
                 }
             }

@@ -136,7 +136,7 @@ namespace Zallania.WebOS.Core
                 pProfile.WindowPosY,
                 pProfile.WindowWidth,
                 pProfile.WindowHeight,
-                ((int)pProfile.WindowDisplayStatus == 0) ? "0" : "1" // 0 : NORMAL - 1 : MAXIMIZED
+                ((int)pProfile.WindowDisplayStatus).ToString() // 0 : NORMAL - 1 : MAXIMIZED - 2 : MINIMIZED
             );
 
             // check profile

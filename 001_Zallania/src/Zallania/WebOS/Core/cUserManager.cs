@@ -4,6 +4,7 @@ using System.Web.Security;
 using System.IO;
 using System.Configuration;
 using System.Collections;
+using System.Linq;
 using System.Web.Profile;
 
 namespace Zallania.WebOS.Core
@@ -28,9 +29,10 @@ namespace Zallania.WebOS.Core
         public int CreateUser()
         {
             int intUser = -1;
+            int intUserDirID;
 
             ArrayList arLstUsers = new ArrayList();
-            string[] strUserDirs = Directory.GetDirectories(_container.Server.MapPath(GetGlobalUserDataDirectory(false)));
+            string[] strUserDirs = Directory.GetDirectories(_container.Server.MapPath(GetGlobalUserDataDirectory(false))).Select(d => d.Replace('/', '\\')).OrderBy(d => d.Length).ThenBy(d => d).ToArray();
             if ((strUserDirs != null) && (strUserDirs.Length > 0))
             {                
                 foreach (string strUserDir in strUserDirs)
@@ -43,7 +45,7 @@ namespace Zallania.WebOS.Core
                             string strUserDirName = strUserDir.Substring(sep, strUserDir.Length - sep);
                             if (strUserDirName.StartsWith(@"\"))
                                 strUserDirName = strUserDirName.Substring(1, strUserDirName.Length - 1);
-                            if (!string.IsNullOrEmpty(strUserDirName))
+                            if (int.TryParse(strUserDirName, out intUserDirID) && intUserDirID > 999999)
                             {
                                 if (!arLstUsers.Contains(strUserDirName))
                                     arLstUsers.Add(strUserDirName);
@@ -63,7 +65,7 @@ namespace Zallania.WebOS.Core
             }
             if (intUser > -1) 
             {
-                string strCurrUserDir = _container.Server.MapPath(GetCurrentUserDataDirectory(false));
+                string strCurrUserDir = _container.Server.MapPath(GetGlobalUserDataDirectory(false) + intUser + @"/");
                 if (!Directory.Exists(strCurrUserDir))
                     Directory.CreateDirectory(strCurrUserDir);
             }

@@ -54,7 +54,7 @@ namespace Zallania.WebOS.Core.Localisation
             //Load specified resource file.
             LoadResources();
             //Let's get the ressource value.
-            String strValueKey = _RM.GetString(pStrKey);
+            String strValueKey = (_RM == null) ? null : _RM.GetString(pStrKey);
             if (!String.IsNullOrEmpty(strValueKey)) return strValueKey;
             return pStrKey;
         }
@@ -78,7 +78,7 @@ namespace Zallania.WebOS.Core.Localisation
                 }
                 else
                 {
-                    pStrCultureCode = String.Format("{0}-{1}", pStrCultureCode.ToLower(), pStrCultureCode.ToUpper());
+                    pStrCultureCode = CultureInfo.CreateSpecificCulture(pStrCultureCode).Name;
                 }
             }
             //Instanciate culture using given culture code.
@@ -88,7 +88,7 @@ namespace Zallania.WebOS.Core.Localisation
                 //Load resource file.
                 LoadResources();
                 //Return string resource corresponding to the ressource key and specified culture code.
-                return _RM.GetString(pStrKey, ui);
+                return (_RM == null) ? null : _RM.GetString(pStrKey, ui);
             }
             return null;
         }

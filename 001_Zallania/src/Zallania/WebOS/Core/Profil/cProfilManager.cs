@@ -148,7 +148,7 @@ namespace Zallania.WebOS.Core.Profil
                 pProfile.WindowPosY, 
                 pProfile.WindowWidth, 
                 pProfile.WindowHeight, 
-                ((pProfile.WindowDisplayStatus == cWindowProfil.WindowStatus.NORMAL)? "0" : "1")
+                ((int)pProfile.WindowDisplayStatus).ToString()
             );
 
             if ((profileValuesCol != null) && (profileValuesCol.Count > 0))

@@ -32,8 +32,8 @@ namespace Zallania.WebOS.Core.System
             {
                 case cAppCts.PathType.HTTP:
                     string strScheme = _container.Page.Request.Url.Scheme;
-                    string strHost = _container.Page.Request.Url.Host;
-                    string strAppPath = _container.Page.Request.ApplicationPath;
+                    string strHost = _container.Page.Request.Url.Authority;
+                    string strAppPath = _container.Page.Request.ApplicationPath.TrimEnd('/');
                     retString = string.Format("{0}://{1}{2}/", strScheme, strHost, strAppPath);
                     break;
                 case cAppCts.PathType.ABSOLUTE:

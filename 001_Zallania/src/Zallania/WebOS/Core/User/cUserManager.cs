@@ -242,11 +242,12 @@ namespace Zallania.WebOS.Core.User
             int intNewUserID = -1;
             //Array list that will contain the user's name list from directory names (Enumeration extraction).
             ArrayList lstUserDirectoriesAsString = new ArrayList();
-            String[] arrUserDirectoriesAsEnum = Directory.GetDirectories(GetGlobalUserDataDirectory(cAppCts.PathType.ABSOLUTE)).Select(d => d.Replace('/', '\\')).OrderBy(d => d).ToArray();
+            String[] arrUserDirectoriesAsEnum = Directory.GetDirectories(GetGlobalUserDataDirectory(cAppCts.PathType.ABSOLUTE)).Select(d => d.Replace('/', '\\')).OrderBy(d => d.Length).ThenBy(d => d).ToArray();
             //Checks if the array contains data.
             if (arrUserDirectoriesAsEnum != null && arrUserDirectoriesAsEnum.Length > 0)
             {
                 int intCurrentIndex;
+                int intUserID;
                 String strUserID;
                 //In the Enumeration, user name are extracted afer the last "\".
                 //So we need to extract string by string by user.
@@ -262,7 +263,7 @@ namespace Zallania.WebOS.Core.User
                             {
                                 strUserID = strUserID.Substring(1, strUserID.Length - 1);
                             }
-                            if (!String.IsNullOrEmpty(strUserID) && !lstUserDirectoriesAsString.Contains(strUserID))
+                            if (int.TryParse(strUserID, out intUserID) && intUserID > 999999 && !lstUserDirectoriesAsString.Contains(strUserID))
                             {
                                 lstUserDirectoriesAsString.Add(strUserID);
                             }

@@ -172,13 +172,13 @@ namespace Zallania.WebOS.Core.Apps.Calendar
 
                     XmlNode eventStartDateNode = xmlDocument.CreateElement("eventStartDate");
 
-                    eventStartDateNode.InnerText = calItem.DateBegin.ToString("r");
+                    eventStartDateNode.InnerText = calItem.DateBegin.ToUniversalTime().ToString("r");
 
                     itemNode.AppendChild(eventStartDateNode);
 
                     XmlNode eventEndDateNode = xmlDocument.CreateElement("eventEndDate");
 
-                    eventEndDateNode.InnerText = calItem.DateEnd.ToString("r");
+                    eventEndDateNode.InnerText = calItem.DateEnd.ToUniversalTime().ToString("r");
 
                     itemNode.AppendChild(eventEndDateNode);
 
@@ -228,14 +228,23 @@ namespace Zallania.WebOS.Core.Apps.Calendar
 
             xmlDoc.Load(strCalendarXMLFile);
 
-            // Add the new item
+            // Add the new item, or replace the item with the same ID
             if ((xmlDoc != null) && (xmlDoc.HasChildNodes) && (xmlDoc.SelectSingleNode("root") != null))
             {
                 XmlNode rootXMLCalendarNode = xmlDoc.SelectSingleNode("root");
                 
                 XmlNode newXMLItemNode = xmlDoc.CreateElement("item");
 
-                rootXMLCalendarNode.AppendChild(newXMLItemNode);
+                XmlNode oldXMLItemNode = xmlDoc.SelectSingleNode(string.Format("root/item[id='{0}']", newItem.ID));
+
+                if (oldXMLItemNode != null)
+                {
+                    rootXMLCalendarNode.ReplaceChild(newXMLItemNode, oldXMLItemNode);
+                }
+                else
+                {
+                    rootXMLCalendarNode.AppendChild(newXMLItemNode);
+                }
 
                 XmlNode newXMLIdNode = xmlDoc.CreateElement("id");
                 newXMLIdNode.InnerText = newItem.ID.ToString();
@@ -246,14 +255,14 @@ namespace Zallania.WebOS.Core.Apps.Calendar
                 newXMLItemNode.AppendChild(newXMLDescriptionNode);
 
                 XmlNode newXMLStartDateNode = xmlDoc.CreateElement("eventStartDate");
-                newXMLStartDateNode.InnerText = newItem.DateBegin.ToString("r");
+                newXMLStartDateNode.InnerText = newItem.DateBegin.ToUniversalTime().ToString("r");
                 newXMLItemNode.AppendChild(newXMLStartDateNode);
 
                 XmlNode newXMLEndDateNode = xmlDoc.CreateElement("eventEndDate");
-                newXMLEndDateNode.InnerText = newItem.DateEnd.ToString("r");
+                newXMLEndDateNode.InnerText = newItem.DateEnd.ToUniversalTime().ToString("r");
                 newXMLItemNode.AppendChild(newXMLEndDateNode);
 
-                XmlNode newXMLBGColorDateNode = xmlDoc.CreateElement("eventEndDate");
+                XmlNode newXMLBGColorDateNode = xmlDoc.CreateElement("eventBGColor");
                 newXMLBGColorDateNode.InnerText = "#ffffff";
                 newXMLItemNode.AppendChild(newXMLBGColorDateNode);
             }

@@ -83,7 +83,7 @@ namespace Zallania.WebOS.Core.Apps.EmailClient
                                 int intPOPServerPort = 110;
                                 if (!String.IsNullOrEmpty(strPOPServerPort))
                                 {
-                                    int.TryParse(strPOPServerPort, out intPOPServerPort);
+                                    if (!int.TryParse(strPOPServerPort, out intPOPServerPort)) intPOPServerPort = 110;
                                 }
                                 popServerItem.ServerPort = intPOPServerPort;
                             }
@@ -104,7 +104,7 @@ namespace Zallania.WebOS.Core.Apps.EmailClient
                                 popServerItem.ServerIcon = xmlNodePop3Icon.InnerText;
                             }
                             //Adding POP3 server.
-                            if (!lstPop3Servers.Contains(popServerItem))
+                            if (!lstPop3Servers.Exists(s => s.ServerDescription == popServerItem.ServerDescription && s.ServerName == popServerItem.ServerName && s.ServerPort == popServerItem.ServerPort && s.UserLogin == popServerItem.UserLogin))
                             {
                                 lstPop3Servers.Add(popServerItem);
                             }
