@@ -19,6 +19,8 @@ namespace Zallania.WebOS.Tests
     {
         public readonly string Root, RunFolder, SiteFolder, BaseUrl;
         public readonly int PopPort;
+        public const string TimeZone = "Europe/Paris";
+        public static DateTime Today { get { return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, TimeZone).Date; } }
         private readonly Process _site;
 
         public SiteFixture()
@@ -36,7 +38,7 @@ namespace Zallania.WebOS.Tests
             var start = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh") + " " + port + " " + RunFolder) { UseShellExecute = false };
             start.EnvironmentVariables["ZALLANIA_NO_BUILD"] = "1";
             // a server not in GMT (UTC+1 in winter)
-            start.EnvironmentVariables["TZ"] = "Europe/Paris";
+            start.EnvironmentVariables["TZ"] = TimeZone;
             _site = Process.Start(start);
             for (int i = 0; i < 600 && !File.Exists(Path.Combine(SiteFolder, "Web.config")); i++) Thread.Sleep(100);
 
