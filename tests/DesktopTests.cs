@@ -113,8 +113,9 @@ namespace Zallania.WebOS.Tests
         [Fact]
         public void WindowToolbarMenuAndDesktopContextMenuWork()
         {
-            var browser = NewVisitor().Desktop("RegisterWindow[AppCalendar]");
+            var browser = NewVisitor().Desktop("RegisterWindow[AppEmailClient]").Desktop("RegisterWindow[AppCalendar]");
             Assert.Matches("drawAppMenu\\('App_Themes/WinXP/images/', '[^']*', 'AppCalendar'\\);", browser.Html);
+            Assert.Matches("drawAppMenu\\('App_Themes/WinXP/images/', '[^']*', 'AppEmailClient'\\);", browser.Html);
             Assert.Contains("<img src=\"App_Themes/WinXP/images/info.png\" /><a class=\"windowMenuLinkButtonItem\"", browser.Html);
             Assert.Contains("drawContextMenu(", browser.Html);
             Assert.Contains("<li id=\"about\"><img border=\"0\" src=\"App_Themes/WinXP/images/about.png\">About</li>", browser.Html);
@@ -123,7 +124,7 @@ namespace Zallania.WebOS.Tests
             // toggle group: the clicked item looks pressed, the other of its group does not
             var links = Regex.Matches(browser.Html, "class=\"(ToolbarLeftListItemLink\\w*)\"[^>]*href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Cast<Match>().ToList();
             browser.PostBack(links[1].Groups[2].Value, "");
-            Assert.Contains("value=\"" + System.DateTime.Today.AddDays(31).ToString("yyyy-MM-dd") + "\"", browser.Html);
+            Assert.Contains("value=\"" + SiteFixture.Today.AddDays(31).ToString("yyyy-MM-dd") + "\"", browser.Html);
             Assert.Equal(new[] { "ToolbarLeftListItemLink", "ToolbarLeftListItemLinkOver" }, ToolbarStates(browser));
             browser.PostBack(links[0].Groups[2].Value, "");
             Assert.Equal(new[] { "ToolbarLeftListItemLinkOver", "ToolbarLeftListItemLink" }, ToolbarStates(browser));
@@ -164,6 +165,9 @@ namespace Zallania.WebOS.Tests
             var browser = NewVisitor().Desktop("RegisterDialog[AppCalendar,]");
             Assert.Equal(HttpStatusCode.InternalServerError, browser.Status);
             Assert.Contains("RegisterDialog needs 2 parameters (RelatedAppID and DialogTemplateID) !!!", browser.Html);
+            Assert.Equal(HttpStatusCode.OK, browser.Get().Status);
+            // without a comma
+            Assert.Equal(HttpStatusCode.InternalServerError, browser.Desktop("RegisterDialog[AppCalendar]").Status);
             Assert.Equal(HttpStatusCode.OK, browser.Get().Status);
         }
     }

@@ -90,7 +90,7 @@ namespace Zallania.WebOS.UI.Desktop
                                 objStartMenuItem.Label = strItemLabel;
                                 objStartMenuItem.App = strItemAppName;
 
-                                if (!lst.Contains(objStartMenuItem))
+                                if (!lst.Exists(i => i.Label == objStartMenuItem.Label && i.App == objStartMenuItem.App))
                                 {
                                     lst.Add(objStartMenuItem);
                                 }
@@ -169,7 +169,7 @@ namespace Zallania.WebOS.UI.Desktop
                                 objStartMenuItem.Picture = strItemIcon;
                                 objStartMenuItem.HasSubMenu = booHasSubMenu;
 
-                                if (!lst.Contains(objStartMenuItem))
+                                if (!lst.Exists(i => i.Label == objStartMenuItem.Label && i.App == objStartMenuItem.App))
                                 {
                                     lst.Add(objStartMenuItem);
                                 }

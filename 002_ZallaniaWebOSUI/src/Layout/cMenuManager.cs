@@ -92,6 +92,8 @@ namespace Zallania.WebOS.UI.Layout
                         }
                     }
                 }
+
+                _rootMenuItemList.Remove(menuItem2);
             }
 
             return bulletListMenu;
@@ -107,7 +109,7 @@ namespace Zallania.WebOS.UI.Layout
                     {
                         String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE_CLIENTSIDE);
                         String strCodeToExec = String.Format("drawAppMenu('{0}', '{1}', '{2}');", strCurrentThemeRessourcesPath, pBulletListMenu.ClientID, _strRelatedAppID);
-                        ScriptManager.RegisterStartupScript(_container, _container.GetType(), "drawAppMenu", strCodeToExec, true);
+                        ScriptManager.RegisterStartupScript(_container, _container.GetType(), "drawAppMenu" + pBulletListMenu.ClientID, strCodeToExec, true);
                         return;
                     }
                 }

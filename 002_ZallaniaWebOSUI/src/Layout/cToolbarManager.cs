@@ -343,7 +343,8 @@ namespace Zallania.WebOS.UI.Layout
                 }
             }
 
-            Control myUpdatePanel = this._container.Master.FindControl("UpdatePanel1");
+            Page myPage = this._container ?? this.Page;
+            Control myUpdatePanel = (myPage.Master != null) ? myPage.Master.FindControl("UpdatePanel1") : null;
             if (myUpdatePanel != null && myUpdatePanel is UpdatePanel)
             {
                 ((UpdatePanel)myUpdatePanel).Update();
@@ -402,12 +403,12 @@ namespace Zallania.WebOS.UI.Layout
                 this._imgSearchButton.ID = string.Format("tbSearchImg_{0}", pStrPanelID);
                 if (this._enuSearchPicture == TOOLBAT_SEARCH_PICTURE.URL_SEARCH)
                 {
-                    this._imgSearchButton.ImageUrl = string.Format("~/App_Themes/{0}/images/go.gif", this._container.Theme);
+                    this._imgSearchButton.ImageUrl = string.Format("~/App_Themes/{0}/images/go.gif", (this._container ?? this.Page).Theme);
                     this._imgSearchButton.CssClass = "ToolbarSearchImageURL";
                 }
                 else
                 {
-                    this._imgSearchButton.ImageUrl = string.Format("~/App_Themes/{0}/images/search.gif", this._container.Theme);
+                    this._imgSearchButton.ImageUrl = string.Format("~/App_Themes/{0}/images/search.gif", (this._container ?? this.Page).Theme);
                     this._imgSearchButton.CssClass = "ToolbarSearchImageSystem";
                 }
                 pnlSearch.Controls.Add(this._imgSearchButton);

@@ -125,7 +125,7 @@ namespace Zallania.WebOS.UI.Window
         {
             if (_UCdlg != null)
             {
-                _ph = _UCdlg.FindControl("windowPlaceholder");                 // chargement du placeholder du composant de layout
+                _ph = _UCdlg.FindControl("dialogPlaceholder");                 // chargement du placeholder du composant de layout
                 if (_ph != null && _ph is System.Web.UI.WebControls.PlaceHolder)
                 {
                     if (_ph.Controls.Count > 0)

@@ -343,7 +343,7 @@ namespace Zallania.WebOS.UI.Window
                 this.ViewState[_strWindowID + "_" + pStrKey] = pObjValue;
             }
 
-            return true;
+            return this.ViewState != null && !String.IsNullOrEmpty(_strWindowID);
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace Zallania.WebOS.UI.Window
         /// <param name="pStrKey"></param>
         public object MyAppGetFromViewState(string pStrKey)
         {
-            if (String.IsNullOrEmpty(pStrKey)) return false;
+            if (String.IsNullOrEmpty(pStrKey)) return null;
 
             if (this.ViewState != null && !String.IsNullOrEmpty(_strWindowID) && this.ViewState[_strWindowID + "_" + pStrKey] != null)
             {
@@ -376,7 +376,7 @@ namespace Zallania.WebOS.UI.Window
 
                 builder.AppendFormat("setWindowStatusBarText('{0}', '{1}');", strSafeText, bufLabelClientID);
 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "setWindowStatusBarText", builder.ToString(), true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), Guid.NewGuid().ToString(), builder.ToString(), true);
             }
         }
 
@@ -424,7 +424,7 @@ namespace Zallania.WebOS.UI.Window
                 }
                 else
                 {
-                    if (File.Exists(Server.MapPath(String.Format("Apps/{0}/inc/style/{0}.css", _strWindowID))))
+                    if (File.Exists(Server.MapPath("~/" + strNoneCssPath)))
                     {
                         LoadStyle(strNoneCssPath); 
                     }

@@ -181,8 +181,8 @@ namespace Zallania.WebOS.UI.Window
                                         }
                                     }
                                 }
-                                AddWindow(formatedWindowID, windowParamList);
                             }
+                            AddWindow(formatedWindowID, windowParamList);
                         }
                         else
                         {
@@ -332,7 +332,7 @@ namespace Zallania.WebOS.UI.Window
                                 if (SPValueColl != null && SPValueColl.Count > 0)
                                 {
                                     SettingsPropertyValue val = SPValueColl["AppDesktopIconProfile"];
-                                    StringCollection colSP = (System.Collections.Specialized.StringCollection)val.PropertyValue;
+                                    StringCollection colSP = (System.Collections.Specialized.StringCollection)val.PropertyValue ?? new StringCollection();
                                     if (colSP != null)
                                     {
                                         if (colSP.Count > 0)
@@ -495,7 +495,7 @@ namespace Zallania.WebOS.UI.Window
             if ((startPos > -1) && (endPos > -1))
             {
                 String identifiedDialogID = pStrEventArgs.Substring(startPos + 1, endPos - 1 - startPos);
-                if (!String.IsNullOrEmpty(identifiedDialogID) && identifiedDialogID.IndexOf(",") > 0)
+                if (!String.IsNullOrEmpty(identifiedDialogID))
                 {
                     identifiedDialogID = identifiedDialogID.Replace(", ", ",");
                     identifiedDialogID = identifiedDialogID.Replace(",", "_");

@@ -156,7 +156,7 @@ namespace Zallania.WebOS.UI.UI.Layout
             // Call Register Js Script
             if (pBulletListTree != null && pBulletListTree.ClientID!=null)
             {
-                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this._container, this._container.GetType(), "drawTreeView", String.Format("drawTreeView('{0}');", pBulletListTree.ClientID), true);
+                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this._container, this._container.GetType(), "drawTreeView" + pBulletListTree.ClientID, String.Format("drawTreeView('{0}');", pBulletListTree.ClientID), true);
             }
         }
     }
