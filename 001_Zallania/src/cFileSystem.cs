@@ -454,6 +454,7 @@ public class cFileSystem
 
 			g.FillRectangle(Brushes.White,0,0,lnNewWidth,lnNewHeight);
 			g.DrawImage(loBMP,0,0,lnNewWidth,lnNewHeight);
+			g.Dispose();
 
 			loBMP.Dispose();
 		}
@@ -474,7 +475,7 @@ public class cFileSystem
 		String icon = null;
 		if (!String.IsNullOrEmpty(pStrWebsiteRootPath) && File.Exists((pStrWebsiteRootPath + "/" + pStrFileExt + ".png")))
 		{
-			icon = string.Format("~/inc/images/icons/filetype/16x16/{0}.png", pStrFileExt);
+			icon = string.Format("~/inc/images/icons/filetype/{0}/{1}.png", Path.GetFileName(pStrWebsiteRootPath), pStrFileExt);
 		}
 		else
 		{

@@ -133,7 +133,7 @@ namespace Core.Apps.Calendar
                     xEndEventDate.InnerText = calItem.DateEnd.ToUniversalTime().ToString("r");
                     xItem.AppendChild(xEndEventDate);
 
-                    XmlNode xColor = xDocDatas.CreateElement("eventEndDate");
+                    XmlNode xColor = xDocDatas.CreateElement("eventBGColor");
                     xColor.InnerText = "#ffffff";
                     xItem.AppendChild(xColor);
                 }
@@ -193,7 +193,7 @@ namespace Core.Apps.Calendar
                 xEndEventDate.InnerText = item.DateEnd.ToUniversalTime().ToString("r");
                 xItem.AppendChild(xEndEventDate);
 
-                XmlNode xColor = xDocDatas.CreateElement("eventEndDate");
+                XmlNode xColor = xDocDatas.CreateElement("eventBGColor");
                 xColor.InnerText = "#ffffff";
                 xItem.AppendChild(xColor);
             }

@@ -38,6 +38,8 @@ namespace Core.Apps.EmailClient
                 pop.PopPass = _strPopPassword;
 
                 pop.Login();
+                try
+                {
                 int maxnr = pop.MaxMsgNr;
                 for (int nr = maxnr; nr > 0; nr--)
                 {
@@ -72,7 +74,11 @@ namespace Core.Apps.EmailClient
                         }
                     }
                 }
-                pop.logout();
+                }
+                finally
+                {
+                    pop.logout();
+                }
             }
             return dt;
         }

@@ -182,7 +182,7 @@ namespace Zallania.WebOS.Core.Apps.Calendar
 
                     itemNode.AppendChild(eventEndDateNode);
 
-                    XmlNode bgColorNode = xmlDocument.CreateElement("eventEndDate");
+                    XmlNode bgColorNode = xmlDocument.CreateElement("eventBGColor");
 
                     bgColorNode.InnerText = "#ffffff";
 

@@ -141,7 +141,7 @@ namespace Zallania.WebOS.Core.Apps.EmailClient
                             strMessageBody = msg.MessageBody[0].ToString();
                         }
 
-                        string strMessageBodyHtml = strMessageBody;
+                        string strMessageBodyHtml = string.Equals(msg.ContentType, "text/html", StringComparison.OrdinalIgnoreCase) ? strMessageBody : string.Empty;
 
                         string strContentType = msg.ContentType;
 
