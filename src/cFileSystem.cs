@@ -470,12 +470,12 @@ public class cFileSystem
 	 *  Build an icon path given an image name extension
 	 *  ex "File.doc" will return the 'doc' type icon file path
 	 */
-	private String GetIcon(String pStrWebsiteRootPath, String pStrFileExt)
+	private String GetIcon(String pStrIconFolderPath, String pStrFileExt)
 	{
 		String icon = null;
-		if (!String.IsNullOrEmpty(pStrWebsiteRootPath) && File.Exists((pStrWebsiteRootPath + "/" + pStrFileExt + ".png")))
+		if (!String.IsNullOrEmpty(pStrIconFolderPath) && File.Exists((pStrIconFolderPath + "/" + pStrFileExt + ".png")))
 		{
-			icon = string.Format("~/inc/images/icons/filetype/{0}/{1}.png", Path.GetFileName(pStrWebsiteRootPath), pStrFileExt);
+			icon = string.Format("~/inc/images/icons/filetype/{0}/{1}.png", Path.GetFileName(pStrIconFolderPath), pStrFileExt);
 		}
 		else
 		{

@@ -63,7 +63,7 @@
                 break;
             case "notify":
                 cNotificationManager notifications = new cNotificationManager(this);
-                if (arg == "read") notifications.MarkNotificationAsRed(notifications.GetAllNotifications()[int.Parse(Request["index"])]);
+                if (arg == "read") notifications.MarkNotificationAsRead(notifications.GetAllNotifications()[int.Parse(Request["index"])]);
                 else if (arg != null) notifications.AddNotification(new cNotificationItem(cAppCts.NotificationIcons.INFO, arg, "About " + arg));
                 foreach (cNotificationItem item in new cNotificationManager(this).GetAllNotifications())
                     W("notification", String.Join("|", item.NotificationIcon, item.NotificationTitle, item.NotificationMessage, item.NotificationWasRead));

@@ -175,20 +175,20 @@ namespace Core
                     LinkButton lnkButton = item.ToolbarItemLinkButton;
                     
                     // Close item
-                    LiteralControl literalCtrl2 = new LiteralControl();
-                    literalCtrl2.Text = @"</li>";
+                    LiteralControl literalCtrlItemEnd = new LiteralControl();
+                    literalCtrlItemEnd.Text = @"</li>";
 
                     // Add control to command bar
                     PanelCtrl.Controls.Add(literalCtrl);
                     PanelCtrl.Controls.Add(lnkButton); 
-                    PanelCtrl.Controls.Add(literalCtrl2);
+                    PanelCtrl.Controls.Add(literalCtrlItemEnd);
                 }
             }
             
             // Close list
-            LiteralControl literalCtrl3 = new LiteralControl();
-            literalCtrl3.Text = @"</ul>";
-            PanelCtrl.Controls.Add(literalCtrl3);
+            LiteralControl literalCtrlListEnd = new LiteralControl();
+            literalCtrlListEnd.Text = @"</ul>";
+            PanelCtrl.Controls.Add(literalCtrlListEnd);
             
             // Calendar
             if (_booAddCalendar)

@@ -23,7 +23,7 @@
         WindowToolbar.GetImageButton(1).Click += delegate { ShowDays(7); };
         WindowToolbar.GetImageButton(2).Click += delegate { ShowDays(31); };
         WindowToolbar.AddCalendar();
-        WindowToolbar.AddSearch(cToolbarManager.TOOLBAT_SEARCH_PICTURE.SYSTEM_SEARCH);
+        WindowToolbar.AddSearch(cToolbarManager.TOOLBAR_SEARCH_PICTURE.SYSTEM_SEARCH);
         WindowToolbar.imgSearchButton.Click += Search_Click;
         // Opened as RegisterWindow[AppCalendar(from,to)]: shows that range
         if (WindowParameters != null && WindowParameters.Count == 2 && MyAppGetFromViewState("Range") == null)

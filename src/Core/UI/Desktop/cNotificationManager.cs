@@ -34,7 +34,7 @@ namespace Core.UI.Desktop
             this.AddNotificationToSession(pNotification);
         }
 
-        public void MarkNotificationAsRed(cNotificationItem pNotification)
+        public void MarkNotificationAsRead(cNotificationItem pNotification)
         {
             if (_container != null)
             {

@@ -44,7 +44,7 @@ namespace Core.UI.Layout
 			}
 			pContainerCtrl.Controls.Add(pnlContextMenu);
 
-			ScriptManager.RegisterClientScriptBlock(pContainerCtrl, pContainerCtrl.GetType(), "kjkjuj", String.Format("drawContextMenu('{0}');", pnlContextMenu.ClientID), true);
+			ScriptManager.RegisterClientScriptBlock(pContainerCtrl, pContainerCtrl.GetType(), "drawContextMenu", String.Format("drawContextMenu('{0}');", pnlContextMenu.ClientID), true);
 		}
 	}
 }

@@ -23,25 +23,25 @@ namespace Core.UI.Layout
 		public LiteralControl BuildMenu()
 		{
 			LiteralControl menuLiteral = new LiteralControl();
-			StringBuilder loginUser = new StringBuilder();
+			StringBuilder sbMenu = new StringBuilder();
 
 			if (_container != null)
 			{
-				loginUser.Append("<ul id=\"menuone\" class=\"appMenu\">");
+				sbMenu.Append("<ul id=\"menuone\" class=\"appMenu\">");
 
 				/*
 				 * Add the first Main menu File item
 				 */
-				loginUser.Append("<li class=\"appMenuMain\">File");
-				loginUser.Append("<ul><li>New window</li><li>Save...</li>");
-				loginUser.Append("<li></li>");
-				loginUser.Append("<li>Exit</li></ul></li>");
-				loginUser.Append("<li class=\"appMenuMain\">Edit");
-				loginUser.Append("<ul><li>Undo</li>");
-				loginUser.Append("<li>Delete</li></ul></li>");
-				loginUser.Append("</ul>");
+				sbMenu.Append("<li class=\"appMenuMain\">File");
+				sbMenu.Append("<ul><li>New window</li><li>Save...</li>");
+				sbMenu.Append("<li></li>");
+				sbMenu.Append("<li>Exit</li></ul></li>");
+				sbMenu.Append("<li class=\"appMenuMain\">Edit");
+				sbMenu.Append("<ul><li>Undo</li>");
+				sbMenu.Append("<li>Delete</li></ul></li>");
+				sbMenu.Append("</ul>");
 			}
-			menuLiteral.Text = loginUser.ToString();
+			menuLiteral.Text = sbMenu.ToString();
 			return menuLiteral;
 		}
 

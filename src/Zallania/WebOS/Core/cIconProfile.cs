@@ -47,10 +47,10 @@ namespace Zallania.WebOS.Core
         public cIconProfile()
         {
         }
-        public cIconProfile(string pStrAppName, int pIntPoxX, int pIntPosY)
+        public cIconProfile(string pStrAppName, int pIntPosX, int pIntPosY)
         {
             _strIconAppName = pStrAppName;
-            _intIconPosX = pIntPoxX;
+            _intIconPosX = pIntPosX;
             _intIconPosY = pIntPosY;
         }
     }

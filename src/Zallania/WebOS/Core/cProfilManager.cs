@@ -20,11 +20,11 @@ namespace Zallania.WebOS.Core
         /// <returns></returns>
         public static cWindowProfile GetWindowProfile(string pStrAppName, SettingsPropertyValueCollection SPValueColl)
         {
-            bool bBoolNewWindowProfile = false;
+            bool bBoolWindowProfileFound = false;
             if ((SPValueColl == null) || (SPValueColl.Count == 0) || (pStrAppName == null)) return null;
 
             // default : new window profile !
-            bBoolNewWindowProfile = false;
+            bBoolWindowProfileFound = false;
             cWindowProfile resultProfile = new cWindowProfile();
 
             SettingsPropertyValue GetPropValue = SPValueColl["AppWindowProfile"];
@@ -91,7 +91,7 @@ namespace Zallania.WebOS.Core
                                     }
                                 } // endif strParameters
 
-                                bBoolNewWindowProfile = true;
+                                bBoolWindowProfileFound = true;
                                 break;
                             } // endif strVal.StartsWith
 
@@ -101,7 +101,7 @@ namespace Zallania.WebOS.Core
             }// endif GetPropValue
 
             // Manage new window profile !
-            if (!bBoolNewWindowProfile)
+            if (!bBoolWindowProfileFound)
             {
                 resultProfile.WindowAppName = pStrAppName;
                 resultProfile.IsWindowOpened = true;

@@ -71,7 +71,7 @@ namespace Zallania.WebOS.Core
 		{ }
 		public cWindowProfile(String pStrAppName,
 								Boolean pBooIsOpened,
-								int pIntPoxX,
+								int pIntPosX,
 								int pIntPosY,
 								int pIntWidth,
 								int pIntHeight,
@@ -79,7 +79,7 @@ namespace Zallania.WebOS.Core
 		{
 			_strWindowAppName = pStrAppName;
 			_booIsWindowOpened = pBooIsOpened;
-			_intWindowPosX = pIntPoxX;
+			_intWindowPosX = pIntPosX;
 			_intWindowPosY = pIntPosY;
 			_intWindowWidth = pIntWidth;
 			_intWindowHeight = pIntHeight;

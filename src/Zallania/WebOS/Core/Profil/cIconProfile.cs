@@ -65,12 +65,12 @@ namespace Zallania.WebOS.Core.Profil
         /// Constructor.
         /// </summary>
         /// <param name="pStrAppName"></param>
-        /// <param name="pIntPoxX"></param>
+        /// <param name="pIntPosX"></param>
         /// <param name="pIntPosY"></param>
-        public cIconProfile(string pStrAppName, int pIntPoxX, int pIntPosY)
+        public cIconProfile(string pStrAppName, int pIntPosX, int pIntPosY)
         {
             this._strIconAppName = pStrAppName;
-            this._intIconPosX = pIntPoxX;
+            this._intIconPosX = pIntPosX;
             this._intIconPosY = pIntPosY;
         }
         #endregion

@@ -25,7 +25,7 @@ namespace Zallania.WebOS.Core.Profil
                 return null;
             }
 
-            bool booIsNewProfile = false;
+            bool booIsProfileFound = false;
 
             cWindowProfil profile = new cWindowProfil();
 
@@ -95,7 +95,7 @@ namespace Zallania.WebOS.Core.Profil
                                 }
                             }
 
-                            booIsNewProfile = true;
+                            booIsProfileFound = true;
 
                             break;
                         }
@@ -104,7 +104,7 @@ namespace Zallania.WebOS.Core.Profil
             }
 
             // Is new profile
-            if (!booIsNewProfile)
+            if (!booIsProfileFound)
             {
                 profile.WindowAppName = pStrAppName;
 
@@ -153,7 +153,7 @@ namespace Zallania.WebOS.Core.Profil
 
             if ((profileValuesCol != null) && (profileValuesCol.Count > 0))
             {
-                bool booFindNewProfile = false;
+                bool booIsProfileFound = false;
 
                 for (int i = 0; i < profileValuesCol.Count; i++)
                 {
@@ -164,12 +164,12 @@ namespace Zallania.WebOS.Core.Profil
                         // Replace profile value
                         profileValuesCol[i] = strWindowProfileString;
 
-                        booFindNewProfile = true;
+                        booIsProfileFound = true;
                     }
                 }
 
                 // New profile
-                if (!booFindNewProfile)
+                if (!booIsProfileFound)
                 {
                     profileValuesCol.Add(strWindowProfileString);
 
@@ -179,11 +179,11 @@ namespace Zallania.WebOS.Core.Profil
             else
             {
                 // First profile
-                StringCollection profilValue = new StringCollection();
+                StringCollection newProfileValuesCol = new StringCollection();
 
-                profilValue.Add(strWindowProfileString);
+                newProfileValuesCol.Add(strWindowProfileString);
 
-                profileValue.PropertyValue = profilValue;
+                profileValue.PropertyValue = newProfileValuesCol;
             }
         }
 

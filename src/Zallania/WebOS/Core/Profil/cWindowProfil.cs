@@ -37,11 +37,11 @@ namespace Zallania.WebOS.Core.Profil
 
         public cWindowProfil() { }
 
-        public cWindowProfil(String pStrAppName, bool pBooIsOpened, int pIntPoxX, int pIntPosY, int pIntWidth, int pIntHeight, WindowStatus pWindowStatus)
+        public cWindowProfil(String pStrAppName, bool pBooIsOpened, int pIntPosX, int pIntPosY, int pIntWidth, int pIntHeight, WindowStatus pWindowStatus)
         {
             _strWindowAppName = pStrAppName;
             _booIsWindowOpened = pBooIsOpened;
-            _intWindowPosX = pIntPoxX;
+            _intWindowPosX = pIntPosX;
             _intWindowPosY = pIntPosY;
             _intWindowWidth = pIntWidth;
             _intWindowHeight = pIntHeight;

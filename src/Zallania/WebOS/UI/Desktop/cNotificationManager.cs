@@ -47,7 +47,7 @@ namespace Zallania.WebOS.UI.Desktop
         /// Declare the notification as read
         /// </summary>
         /// <param name="pNotification"></param>
-        public void MarkNotificationAsRed(cNotificationItem pNotification)
+        public void MarkNotificationAsRead(cNotificationItem pNotification)
         {
             if (this._container != null && this._container.Session[cAppCts.AppSession.NOTIFICATION_QUEUE] != null)
             {

@@ -125,31 +125,31 @@ namespace Zallania.WebOS.UI.Desktop
 
                     if (xCurrStartMenu != null)
                     {
-                        foreach (XmlNode xQuickMenuItem in xCurrStartMenu.SelectNodes("StartMenuSystemItem"))
+                        foreach (XmlNode xSystemMenuItem in xCurrStartMenu.SelectNodes("StartMenuSystemItem"))
                         {
                             string strItemLabel = string.Empty;
                             string strItemAppName = string.Empty;
                             string strItemIcon = string.Empty;
                             bool booHasSubMenu = false;
 
-                            if (xQuickMenuItem.Attributes["label"] != null)
+                            if (xSystemMenuItem.Attributes["label"] != null)
                             {
-                                strItemLabel = xQuickMenuItem.Attributes["label"].InnerText;
+                                strItemLabel = xSystemMenuItem.Attributes["label"].InnerText;
                             }
 
-                            if (xQuickMenuItem.Attributes["app"] != null)
+                            if (xSystemMenuItem.Attributes["app"] != null)
                             {
-                                strItemAppName = xQuickMenuItem.Attributes["app"].InnerText;
+                                strItemAppName = xSystemMenuItem.Attributes["app"].InnerText;
                             }
 
-                            if (xQuickMenuItem.Attributes["image"] != null)
+                            if (xSystemMenuItem.Attributes["image"] != null)
                             {
-                                strItemIcon = xQuickMenuItem.Attributes["image"].InnerText;
+                                strItemIcon = xSystemMenuItem.Attributes["image"].InnerText;
                             }
 
-                            if (xQuickMenuItem.Attributes["hasSubMenu"] != null)
+                            if (xSystemMenuItem.Attributes["hasSubMenu"] != null)
                             {
-                                string strValueSubMenu = xQuickMenuItem.Attributes["hasSubMenu"].InnerText;
+                                string strValueSubMenu = xSystemMenuItem.Attributes["hasSubMenu"].InnerText;
 
                                 if (!String.IsNullOrEmpty(strValueSubMenu))
                                 {
@@ -223,9 +223,9 @@ namespace Zallania.WebOS.UI.Desktop
             // Load user availbale Apps
             if (_container != null)
             {
-                cAppManager pAppsManager = new cAppManager();
+                cAppManager objAppsManager = new cAppManager();
 
-                Hashtable htbAppsInstalled = pAppsManager.GetCurrentUserInstalledApps();
+                Hashtable htbAppsInstalled = objAppsManager.GetCurrentUserInstalledApps();
 
                 if (htbAppsInstalled != null && htbAppsInstalled.Count > 0)
                 {

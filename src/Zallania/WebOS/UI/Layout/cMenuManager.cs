@@ -46,11 +46,11 @@ namespace Zallania.WebOS.UI.Layout
 
             if (_rootMenuItemList != null)
             {
-                cMenuItem menuItem2 = new cMenuItem("?");
-                _rootMenuItemList.Add(menuItem2);
+                cMenuItem helpMenuItem = new cMenuItem("?");
+                _rootMenuItemList.Add(helpMenuItem);
 
                 String strCurrentThemeRessourcesPath = new cPathManager().getCurrentThemeResourcesPath(cAppCts.ResourcesType.IMAGES, cAppCts.PathType.RELATIVE);
-                menuItem2.AddSubMenuItem(new cMenuItem("A propos de...", String.Format("{0}info.png", strCurrentThemeRessourcesPath)));
+                helpMenuItem.AddSubMenuItem(new cMenuItem("A propos de...", String.Format("{0}info.png", strCurrentThemeRessourcesPath)));
 
                 if (_rootMenuItemList.Count > 0)
                 {
@@ -93,7 +93,7 @@ namespace Zallania.WebOS.UI.Layout
                     }
                 }
 
-                _rootMenuItemList.Remove(menuItem2);
+                _rootMenuItemList.Remove(helpMenuItem);
             }
 
             return bulletListMenu;

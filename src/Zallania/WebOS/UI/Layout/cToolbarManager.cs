@@ -14,7 +14,7 @@ namespace Zallania.WebOS.UI.Layout
 {
     public class cToolbarManager : System.Web.UI.UserControl
     {
-        public enum TOOLBAT_SEARCH_PICTURE
+        public enum TOOLBAR_SEARCH_PICTURE
         {
             SYSTEM_SEARCH = 0,
             URL_SEARCH = 1
@@ -46,7 +46,7 @@ namespace Zallania.WebOS.UI.Layout
             get { return this._imgSearchButton; }
             set { this._imgSearchButton = value; }
         }
-        private TOOLBAT_SEARCH_PICTURE _enuSearchPicture;
+        private TOOLBAR_SEARCH_PICTURE _enuSearchPicture;
 
         public cToolbarManager()
         { 
@@ -126,7 +126,7 @@ namespace Zallania.WebOS.UI.Layout
             this._booAddCalendar = true;
         }
         
-        public void AddSearch(TOOLBAT_SEARCH_PICTURE pEnuPicture)
+        public void AddSearch(TOOLBAR_SEARCH_PICTURE pEnuPicture)
         {
             this._booAddSearch = true;
             this._enuSearchPicture = pEnuPicture;
@@ -401,7 +401,7 @@ namespace Zallania.WebOS.UI.Layout
             if(this._imgSearchButton != null)
             {
                 this._imgSearchButton.ID = string.Format("tbSearchImg_{0}", pStrPanelID);
-                if (this._enuSearchPicture == TOOLBAT_SEARCH_PICTURE.URL_SEARCH)
+                if (this._enuSearchPicture == TOOLBAR_SEARCH_PICTURE.URL_SEARCH)
                 {
                     this._imgSearchButton.ImageUrl = string.Format("~/App_Themes/{0}/images/go.gif", (this._container ?? this.Page).Theme);
                     this._imgSearchButton.CssClass = "ToolbarSearchImageURL";

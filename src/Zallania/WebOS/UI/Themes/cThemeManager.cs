@@ -51,9 +51,9 @@ namespace Zallania.WebOS.UI.Themes
 
             if (this._container != null)
             {
-                cPathManager pManager = new cPathManager();
+                cPathManager objPathManager = new cPathManager();
 
-                string strThemesPath = pManager.GetThemePath(cAppCts.PathType.ABSOLUTE);
+                string strThemesPath = objPathManager.GetThemePath(cAppCts.PathType.ABSOLUTE);
 
 
                 if (!String.IsNullOrEmpty(strThemesPath))
@@ -97,9 +97,9 @@ namespace Zallania.WebOS.UI.Themes
 
             XmlDocument xDocInfos = new XmlDocument();
             xDocInfos.XmlResolver = null;
-            cPathManager pManager = new cPathManager();
+            cPathManager objPathManager = new cPathManager();
 
-            string strAboutXmlFilePath = String.Format("{0}\\{1}\\about.xml", pManager.GetThemePath(cAppCts.PathType.ABSOLUTE), pStrThemeName);
+            string strAboutXmlFilePath = String.Format("{0}\\{1}\\about.xml", objPathManager.GetThemePath(cAppCts.PathType.ABSOLUTE), pStrThemeName);
 
 
             if (File.Exists(strAboutXmlFilePath))

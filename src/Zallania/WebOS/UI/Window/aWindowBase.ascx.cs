@@ -26,7 +26,7 @@ namespace Zallania.WebOS.UI.Window
         private int _intWindowMinimumWidth = 100;
         private int _intWindowMinimumHeight = 50;
 
-        private bool _booWindowIsRezisable = true;
+        private bool _booWindowIsResizable = true;
 
         private string _strWindowIconFilename = string.Empty;
 
@@ -90,10 +90,10 @@ namespace Zallania.WebOS.UI.Window
             set { _intWindowMinimumHeight = value; }
         }
 
-        public bool WindowIsRezisable
+        public bool WindowIsResizable
         {
-            get { return _booWindowIsRezisable; }
-            set { _booWindowIsRezisable = value; }
+            get { return _booWindowIsResizable; }
+            set { _booWindowIsResizable = value; }
         }
 
         public int WindowLeftPosition

@@ -78,11 +78,11 @@ namespace Zallania.WebOS.UI.Window
                 throw new Exception("cDialog container property must be set !!!");
             }
 
-            Control PG = this.Page.LoadControl("~/inc/Templates/UCDialog.ascx");
+            Control objCtrlUCdlg = this.Page.LoadControl("~/inc/Templates/UCDialog.ascx");
 
-            if (PG != null && PG is aDialogBoxBase)
+            if (objCtrlUCdlg != null && objCtrlUCdlg is aDialogBoxBase)
             {
-                _UCdlg = PG as aDialogBoxBase;
+                _UCdlg = objCtrlUCdlg as aDialogBoxBase;
 
                 _UCdlg.DialogID = _strDialogID;
                 _UCdlg.DialogRelatedAppID = _strRelatedAppID;

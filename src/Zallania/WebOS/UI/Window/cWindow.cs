@@ -36,7 +36,7 @@ namespace Zallania.WebOS.UI.Window
         private int _intWindowHeight = 50;
         private int _intWindowMinimumWidth = 100;
         private int _intWindowMinimumHeight = 50;
-        private bool _booWindowIsRezisable = true;
+        private bool _booWindowIsResizable = true;
         private string _strWindowIconFilename = string.Empty;
         private bool _booWindowDisplayCloseButton = true;
         private bool _booWindowDisplayMaximizeButton = true;
@@ -115,10 +115,10 @@ namespace Zallania.WebOS.UI.Window
             set { _intWindowMinimumHeight = value; }
         }
 
-        public bool WindowIsRezisable
+        public bool WindowIsResizable
         {
-            get { return _booWindowIsRezisable; }
-            set { _booWindowIsRezisable = value; }
+            get { return _booWindowIsResizable; }
+            set { _booWindowIsResizable = value; }
         }
 
         public int WindowLeftPosition
@@ -255,7 +255,7 @@ namespace Zallania.WebOS.UI.Window
                 _UCwin.WindowMinimumWidth = _intWindowMinimumWidth;
                 _UCwin.WindowMinimumHeight = _intWindowMinimumHeight;
 
-                _UCwin.WindowIsRezisable = _booWindowIsRezisable;
+                _UCwin.WindowIsResizable = _booWindowIsResizable;
                 _UCwin.WindowDisplayCloseButton = _booWindowDisplayCloseButton;
                 _UCwin.WindowDisplayMaximizeButton = _booWindowDisplayMaximizeButton;
                 _UCwin.WindowDisplayMinimizeButton = _booWindowDisplayMinimizeButton;

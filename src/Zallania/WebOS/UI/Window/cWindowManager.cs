@@ -222,9 +222,9 @@ namespace Zallania.WebOS.UI.Window
                         {
                             String[] windowInfos = windowPermInfos.Split(',');
                             String strWindowID = null;
-                            Boolean booVisit = true;
+                            Boolean booIsOpened = true;
                             String strPositionTop = "0";
-                            String strPositionLefter = "0";
+                            String strPositionLeft = "0";
                             String strWidth = "640";
                             String strHeight = "480";
                             cWindowProfil.WindowStatus enumPermStatus = cWindowProfil.WindowStatus.NORMAL;
@@ -237,10 +237,10 @@ namespace Zallania.WebOS.UI.Window
                                 }
                                 if (windowInfos.Length > 1)
                                 {
-                                    String strWindowVisitInfos = windowInfos[1].ToString();
-                                    if (!String.IsNullOrEmpty(strWindowVisitInfos) && strWindowVisitInfos.Equals("0"))
+                                    String strWindowOpenedInfos = windowInfos[1].ToString();
+                                    if (!String.IsNullOrEmpty(strWindowOpenedInfos) && strWindowOpenedInfos.Equals("0"))
                                     {
-                                        booVisit = false;
+                                        booIsOpened = false;
                                     }
                                 }
                                 if (windowInfos.Length > 2)
@@ -249,7 +249,7 @@ namespace Zallania.WebOS.UI.Window
                                 }
                                 if (windowInfos.Length > 3)
                                 {
-                                    strPositionLefter = windowInfos[3].ToString();
+                                    strPositionLeft = windowInfos[3].ToString();
                                 }
                                 if (windowInfos.Length > 4)
                                 {
@@ -270,18 +270,18 @@ namespace Zallania.WebOS.UI.Window
                                 if (!String.IsNullOrEmpty(strWindowID))
                                 {
                                     int intPositionTop = -1;
-                                    int intPositionLefter = -1;
+                                    int intPositionLeft = -1;
                                     int intWidth = -1;
                                     int intHeight = -1;
                                     if (int.TryParse(strPositionTop, out intPositionTop) && intPositionTop >= 0)
                                     {
-                                        if (int.TryParse(strPositionLefter, out intPositionLefter) && intPositionLefter >= 0)
+                                        if (int.TryParse(strPositionLeft, out intPositionLeft) && intPositionLeft >= 0)
                                         {
                                             if (int.TryParse(strWidth, out intWidth) && intWidth > 0)
                                             {
                                                 if (int.TryParse(strHeight, out intHeight) && intHeight > 0)
                                                 {
-                                                    cWindowProfil newWindowProfil = new cWindowProfil(strWindowID, booVisit, intPositionTop, intPositionLefter, intWidth, intHeight, enumPermStatus);
+                                                    cWindowProfil newWindowProfil = new cWindowProfil(strWindowID, booIsOpened, intPositionTop, intPositionLeft, intWidth, intHeight, enumPermStatus);
 
                                                     cProfilManager.StoreWindowProfil(newWindowProfil, SPValueColl);
                                                 }
@@ -313,7 +313,7 @@ namespace Zallania.WebOS.UI.Window
                             String[] iconInfos = iconIdAndPosition.Split(',');
                             String strWindowID = null;
                             String strPositionTop = null;
-                            String strPositionLefter = null;
+                            String strPositionLeft = null;
 
                             if (iconInfos != null && iconInfos.Length > 0)
                             {
@@ -324,10 +324,10 @@ namespace Zallania.WebOS.UI.Window
                                 }
                                 if (iconInfos.Length > 2)
                                 {
-                                    strPositionLefter = iconInfos[2].ToString();
+                                    strPositionLeft = iconInfos[2].ToString();
                                 }
 
-                                String formatedIconInfos = String.Format("{0}|{1}|{2}", strWindowID, strPositionTop, strPositionLefter);
+                                String formatedIconInfos = String.Format("{0}|{1}|{2}", strWindowID, strPositionTop, strPositionLeft);
 
                                 if (SPValueColl != null && SPValueColl.Count > 0)
                                 {
@@ -403,10 +403,10 @@ namespace Zallania.WebOS.UI.Window
                     String strPathFileApp = System.IO.Path.Combine(_container.Server.MapPath("Apps/" + de.Key.ToString() + "/"), de.Key.ToString() + ".ascx");
                     try
                     {
-                        Control ph = _container.LoadControl("Apps/" + de.Key.ToString() + "/" + de.Key.ToString() + ".ascx");
-                        if (ph != null)
+                        Control ctrlWindow = _container.LoadControl("Apps/" + de.Key.ToString() + "/" + de.Key.ToString() + ".ascx");
+                        if (ctrlWindow != null)
                         {
-                            cWindow newWindowInstance = (cWindow)ph;
+                            cWindow newWindowInstance = (cWindow)ctrlWindow;
                             newWindowInstance.Container = _container;
                             newWindowInstance.WindowID = de.Key.ToString();
                             newWindowInstance.WindowParameters = ((cWindow)de.Value).WindowParameters;
@@ -458,10 +458,10 @@ namespace Zallania.WebOS.UI.Window
 
                     try
                     {
-                        Control ph = _container.LoadControl(strInclDlgPath);
-                        if (ph != null)
+                        Control ctrlDialog = _container.LoadControl(strInclDlgPath);
+                        if (ctrlDialog != null)
                         {
-                            cDialog newDialogInstance = ph as cDialog;
+                            cDialog newDialogInstance = ctrlDialog as cDialog;
                             newDialogInstance.DialogRelatedAppID = relatedAppID;
                             newDialogInstance.Container = _container;
                             newDialogInstance.DialogID = formatedDialogId;

@@ -101,31 +101,31 @@ namespace Zallania.WebOS.UI.UI.Layout
                         SortedList subNodes = node.GetSubNodes();
                         if (subNodes != null && subNodes.Count > 0)
                         {
-                            HtmlGenericControl sousBulleList = new HtmlGenericControl(HtmlTextWriterTag.Ul.ToString());
-                            foreach (DictionaryEntry kvp2 in subNodes)
+                            HtmlGenericControl subBulletList = new HtmlGenericControl(HtmlTextWriterTag.Ul.ToString());
+                            foreach (DictionaryEntry subKvp in subNodes)
                             {
-                                cTreeNode node2 = kvp2.Value as cTreeNode;
-                                if (node2 != null)
+                                cTreeNode subNode = subKvp.Value as cTreeNode;
+                                if (subNode != null)
                                 {
-                                    HtmlGenericControl htmlNode2 = new HtmlGenericControl(HtmlTextWriterTag.Li.ToString());
-                                    HtmlGenericControl htmlNode3 = new HtmlGenericControl(HtmlTextWriterTag.Div.ToString());
+                                    HtmlGenericControl htmlSubNode = new HtmlGenericControl(HtmlTextWriterTag.Li.ToString());
+                                    HtmlGenericControl htmlSubNodeDiv = new HtmlGenericControl(HtmlTextWriterTag.Div.ToString());
 
-                                    if (!String.IsNullOrEmpty(node2.Icon))
+                                    if (!String.IsNullOrEmpty(subNode.Icon))
                                     {
                                         Image nodeImage = new Image();
-                                        nodeImage.ImageUrl = node2.Icon;
+                                        nodeImage.ImageUrl = subNode.Icon;
                                         nodeImage.Attributes.Add("style", "margin-right:3px;vertical-align:middle");
-                                        htmlNode3.Controls.Add(nodeImage);
+                                        htmlSubNodeDiv.Controls.Add(nodeImage);
                                     }
 
-                                    if (!String.IsNullOrEmpty(node2.Label))
+                                    if (!String.IsNullOrEmpty(subNode.Label))
                                     {
                                         LinkButton nodeButton = new LinkButton();
                                         nodeButton.CssClass = "mouseout";
-                                        nodeButton.Text = node2.Label;
-                                        if (!String.IsNullOrEmpty(node2.ClientSideAction))
+                                        nodeButton.Text = subNode.Label;
+                                        if (!String.IsNullOrEmpty(subNode.ClientSideAction))
                                         {
-                                            string action = node2.ClientSideAction;
+                                            string action = subNode.ClientSideAction;
                                             if (!action.EndsWith(";"))
                                             {
                                                 action += ";";
@@ -133,15 +133,15 @@ namespace Zallania.WebOS.UI.UI.Layout
 
                                             nodeButton.OnClientClick = String.Format("{0}return false;", action);
                                         }
-                                        htmlNode3.Controls.Add(nodeButton);
-                                        node2.linkButton = nodeButton;
+                                        htmlSubNodeDiv.Controls.Add(nodeButton);
+                                        subNode.linkButton = nodeButton;
                                     }
                                
-                                    htmlNode2.Controls.Add(htmlNode3);
-                                    sousBulleList.Controls.Add(htmlNode2);
+                                    htmlSubNode.Controls.Add(htmlSubNodeDiv);
+                                    subBulletList.Controls.Add(htmlSubNode);
                                 }
                             }
-                            htmlNode.Controls.Add(sousBulleList);
+                            htmlNode.Controls.Add(subBulletList);
                         }
 
                         bulletList.Controls.Add(htmlNode);
