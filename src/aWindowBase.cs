@@ -223,13 +223,11 @@ public abstract class aWindowBase : UserControl
 
     private string GetAppCustomIcon()
     {
-        string strIcon = null;
         if (string.IsNullOrEmpty(_strWindowIconFilename))
         {
             if (!string.IsNullOrEmpty(_strWindowID))
             {
-                strIcon = string.Format("~/Apps/{0}/inc/icons/App.{1}.16x16.png", _strWindowID, Page.Theme);
-                return strIcon;
+                return string.Format("~/Apps/{0}/inc/icons/App.{1}.16x16.png", _strWindowID, Page.Theme);
             }
         }
         return _strWindowIconFilename;

@@ -135,7 +135,6 @@ public class cFileSystem
 
 					//Size
 					FileInfo fi = new FileInfo(file);
-					long sizelng = fi.Length;
 
 					//Size in KB
 					long shortsizelng = (fi.Length / 1024);
@@ -420,7 +419,6 @@ public class cFileSystem
 		try
 		{
 			Bitmap  loBMP = new Bitmap(lcFilename);
-			ImageFormat  loFormat = loBMP.RawFormat;
 
 			decimal  lnRatio;
 			int  lnNewWidth = 0;
@@ -436,15 +434,13 @@ public class cFileSystem
 			{
 				lnRatio = (decimal) lnWidth / loBMP.Width;
 				lnNewWidth = lnWidth;
-				decimal  lnTemp = loBMP.Height * lnRatio;
-				lnNewHeight = (int) lnTemp;
+				lnNewHeight = (int) (loBMP.Height * lnRatio);
 			}
 			else
 			{
 				lnRatio = (decimal)lnHeight / loBMP.Height;
 				lnNewHeight = lnHeight;
-				decimal  lnTemp = loBMP.Width * lnRatio;
-				lnNewWidth = (int) lnTemp;
+				lnNewWidth = (int) (loBMP.Width * lnRatio);
 			}
 
 			bmpOut = new Bitmap(lnNewWidth,lnNewHeight);

@@ -25,9 +25,7 @@ namespace Core
                 return null;
             }
             cWindowManager wm = new cWindowManager(_page);
-            Hashtable htbAllWindows = wm.GetAllWindows();
-
-            _htbAllOpenedWindows = htbAllWindows;
+            _htbAllOpenedWindows = wm.GetAllWindows();
 
             if (_htbAllOpenedWindows != null && _htbAllOpenedWindows.Count > 0)
             {

@@ -66,7 +66,6 @@ namespace Core.Apps.EmailClient
                         if (msg.HasAttachment)
                         {
                             int icount = 0;
-                            icount = 0;
                             while (icount < msg.AttachmentList.Count)
                             {
                                 icount++;

@@ -74,8 +74,7 @@ namespace Zallania.WebOS.Core
         }
         public static MembershipUser GetCurrentUser()
         {
-            MembershipUser cUser = Membership.GetUser();
-            return cUser;
+            return Membership.GetUser();
         }
         public static string GetCurrentUserName()
         {

@@ -37,8 +37,7 @@ namespace Zallania.WebOS.Core.User
         /// <returns></returns>
         public static MembershipUser GetCurrentUser()
         {
-            MembershipUser user = Membership.GetUser();
-            return user;
+            return Membership.GetUser();
         }
 
         /// <summary>
@@ -271,28 +270,26 @@ namespace Zallania.WebOS.Core.User
                     }
                 }
             }
+            String strLastUserUniqueID = null;
+            //Search last created user ID
+            if (lstUserDirectoriesAsString.Count > 0)
             {
-                String strLastUserUniqueID = null;
-                //Search last created user ID
-                if (lstUserDirectoriesAsString.Count > 0)
+                strLastUserUniqueID = ((String)lstUserDirectoriesAsString[lstUserDirectoriesAsString.Count - 1]);
+                //We get the last created user ID and compute the new one.
+                if (int.TryParse(strLastUserUniqueID, out intNewUserID))
                 {
-                    strLastUserUniqueID = ((String)lstUserDirectoriesAsString[lstUserDirectoriesAsString.Count - 1]);
-                    //We get the last created user ID and compute the new one.
-                    if (int.TryParse(strLastUserUniqueID, out intNewUserID))
+                    if (intNewUserID > 999999)
                     {
-                        if (intNewUserID > 999999)
-                        {
-                            intNewUserID++;
-                        }
+                        intNewUserID++;
                     }
                 }
-                //Else it's the first user, so the new user ID is default : 1000000.
-                else
-                {
-                    intNewUserID = 1000000;
-                }
-                return intNewUserID;
             }
+            //Else it's the first user, so the new user ID is default : 1000000.
+            else
+            {
+                intNewUserID = 1000000;
+            }
+            return intNewUserID;
         }
 
         /// <summary>

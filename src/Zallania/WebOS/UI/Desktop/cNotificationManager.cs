@@ -56,7 +56,7 @@ namespace Zallania.WebOS.UI.Desktop
                 {
                     foreach (cNotificationItem myNotificationItem in this._lstNotification)
                     {
-                        if ((object)myNotificationItem == (object)pNotification)
+                        if (myNotificationItem == pNotification)
                         {
                             myNotificationItem.NotificationWasRead = true;
                         }

@@ -413,10 +413,10 @@ namespace Zallania.WebOS.UI.Window
             {
                 bool booThemedCSSExists = false;
 
-                string strThemedCssPath = String.Format("Apps/{0}/inc/style/{0}.{1}.css", _strWindowID, this.Page.Theme).ToString();
-                string strNoneCssPath = String.Format("Apps/{0}/inc/style/{0}.css", _strWindowID).ToString();
+                string strThemedCssPath = String.Format("Apps/{0}/inc/style/{0}.{1}.css", _strWindowID, this.Page.Theme);
+                string strNoneCssPath = String.Format("Apps/{0}/inc/style/{0}.css", _strWindowID);
 
-                booThemedCSSExists = File.Exists(Server.MapPath("~/" + strThemedCssPath)) ? true : false;
+                booThemedCSSExists = File.Exists(Server.MapPath("~/" + strThemedCssPath));
 
                 if (booThemedCSSExists)
                 {

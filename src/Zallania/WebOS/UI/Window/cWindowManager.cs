@@ -233,11 +233,11 @@ namespace Zallania.WebOS.UI.Window
                             {
                                 if (windowInfos.Length > 0)
                                 {
-                                    strWindowID = windowInfos[0].ToString();
+                                    strWindowID = windowInfos[0];
                                 }
                                 if (windowInfos.Length > 1)
                                 {
-                                    String strWindowOpenedInfos = windowInfos[1].ToString();
+                                    String strWindowOpenedInfos = windowInfos[1];
                                     if (!String.IsNullOrEmpty(strWindowOpenedInfos) && strWindowOpenedInfos.Equals("0"))
                                     {
                                         booIsOpened = false;
@@ -245,23 +245,23 @@ namespace Zallania.WebOS.UI.Window
                                 }
                                 if (windowInfos.Length > 2)
                                 {
-                                    strPositionTop = windowInfos[2].ToString();
+                                    strPositionTop = windowInfos[2];
                                 }
                                 if (windowInfos.Length > 3)
                                 {
-                                    strPositionLeft = windowInfos[3].ToString();
+                                    strPositionLeft = windowInfos[3];
                                 }
                                 if (windowInfos.Length > 4)
                                 {
-                                    strWidth = windowInfos[4].ToString();
+                                    strWidth = windowInfos[4];
                                 }
                                 if (windowInfos.Length > 5)
                                 {
-                                    strHeight = windowInfos[5].ToString();
+                                    strHeight = windowInfos[5];
                                 }
                                 if (windowInfos.Length > 6)
                                 {
-                                    String strPermStatus = windowInfos[6].ToString();
+                                    String strPermStatus = windowInfos[6];
                                     if (!String.IsNullOrEmpty(strPermStatus) && strPermStatus.Equals("1"))
                                     {
                                         enumPermStatus = cWindowProfil.WindowStatus.MAXIMIZED;
@@ -317,14 +317,14 @@ namespace Zallania.WebOS.UI.Window
 
                             if (iconInfos != null && iconInfos.Length > 0)
                             {
-                                strWindowID = iconInfos[0].ToString();
+                                strWindowID = iconInfos[0];
                                 if (iconInfos.Length > 1)
                                 {
-                                    strPositionTop = iconInfos[1].ToString();
+                                    strPositionTop = iconInfos[1];
                                 }
                                 if (iconInfos.Length > 2)
                                 {
-                                    strPositionLeft = iconInfos[2].ToString();
+                                    strPositionLeft = iconInfos[2];
                                 }
 
                                 String formatedIconInfos = String.Format("{0}|{1}|{2}", strWindowID, strPositionTop, strPositionLeft);
@@ -418,7 +418,7 @@ namespace Zallania.WebOS.UI.Window
                     }
                     catch (Exception ex)
                     {
-                        throw new Exception("Error in window control creation ! " + strPathFileApp + " " + ex.Message.ToString());
+                        throw new Exception("Error in window control creation ! " + strPathFileApp + " " + ex.Message);
                     }
                 }
             }
@@ -471,7 +471,7 @@ namespace Zallania.WebOS.UI.Window
                     }
                     catch (Exception ex)
                     {
-                        throw new Exception("Error in dialog control creation ! " + strPathDlg + " " + ex.Message.ToString());
+                        throw new Exception("Error in dialog control creation ! " + strPathDlg + " " + ex.Message);
                     }
                 }
             }
