@@ -7,7 +7,7 @@ using Zallania.WebOS.Core.Apps.EmailClient;
 
 namespace Zallania.WebOS.Tests
 {
-    /// <summary>The calendar and e-mail windows (J9, J10) and the rules they rest on (J18).</summary>
+    /// <summary>The calendar and e-mail windows and the rules they rest on (the XML export).</summary>
     [Collection("site")]
     public class AppsTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Zallania.WebOS.Tests
 {
-    /// <summary>The desktop (jobs J1 to J8), driven by HTTP as a browser drives it.</summary>
+    /// <summary>The desktop, driven by HTTP as a browser drives it.</summary>
     [Collection("site")]
     public class DesktopTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Zallania.WebOS.Tests
 {
     /// <summary>
-    /// The public calls no page of the program makes (J11 to J17, J19), each called by the test's
+    /// The public calls no page of the program makes, each called by the test's
     /// own page (Probe.aspx) inside a request of the started site, after the desktop started the session.
     /// </summary>
     [Collection("site")]
