@@ -43,9 +43,9 @@ namespace Zallania.WebOS.UI.Layout
 
                 sbCtxMenu.Append("</ul>");
 
-                LiteralControl lcFolderMenu = new LiteralControl();
-                lcFolderMenu.Text = sbCtxMenu.ToString();
-                ctxMenu.Controls.Add(lcFolderMenu);
+                LiteralControl lcCtxMenu = new LiteralControl();
+                lcCtxMenu.Text = sbCtxMenu.ToString();
+                ctxMenu.Controls.Add(lcCtxMenu);
             }
 
             pContainerCtrl.Controls.Add(ctxMenu);
