@@ -70,6 +70,24 @@ namespace Zallania.WebOS.Tests
         }
 
         [Fact]
+        public void EachWindowKeepsItsOwnStateWhenAnotherClosesOrOpens()
+        {
+            var browser = NewVisitor().Desktop("RegisterWindow[AppEmailClient]")
+                .Desktop("RegisterWindow[AppCalendar(2026-12-01,2026-12-31)]").Desktop("UnregisterWindow[AppEmailClient]");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("<td>Team meeting</td>", browser.Html);
+            // the taskbar names the window that is left
+            Assert.Contains("showMinimizedApp(&#39;AppCalendar&#39;, false)", browser.Html);
+            Assert.DoesNotContain("showMinimizedApp(&#39;AppEmailClient&#39;", browser.Html);
+            Assert.Contains("<td>Team meeting</td>", browser.Desktop("RegisterWindow[AppEmailClient]").Html);
+            // a window opened again starts fresh
+            browser.Desktop("UnregisterWindow[AppCalendar]").Desktop("RegisterWindow[AppCalendar]");
+            Assert.Equal(HttpStatusCode.OK, browser.Status);
+            Assert.Contains("id=\"window_AppCalendar\"", browser.Html);
+            Assert.DoesNotContain("<td>Team meeting</td>", browser.Html);
+        }
+
+        [Fact]
         public void TaskbarListsTheRunningWindows()
         {
             string html = NewVisitor().Desktop("RegisterWindow[AppCalendar]").Desktop("RegisterWindow[AppEmailClient]").Html;

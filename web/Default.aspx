@@ -10,6 +10,6 @@
     </div>
     <div class="taskbar">
         <a href="#" class="startButton" onclick="toggleElement('startMenu'); return false;">Start</a>
-        <asp:PlaceHolder ID="taskbarPlaceholder" runat="server" />
+        <asp:PlaceHolder ID="taskbarPlaceholder" runat="server" EnableViewState="false" />
     </div>
 </asp:Content>

@@ -409,6 +409,7 @@ namespace Zallania.WebOS.UI.Window
                             cWindow newWindowInstance = (cWindow)ctrlWindow;
                             newWindowInstance.Container = _container;
                             newWindowInstance.WindowID = de.Key.ToString();
+                            newWindowInstance.ID = de.Key.ToString();
                             newWindowInstance.WindowParameters = ((cWindow)de.Value).WindowParameters;
 
                             ContentPlaceHolder1.Controls.Add(newWindowInstance);
